@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class SpeedUp : MonoBehaviour
+{
+    [SerializeField]
+    private string targetTagName = "Sphere";
+
+    private void OnTriggerEnter2D(Collider2D collider)
+    {
+        if (!collider.gameObject.CompareTag(targetTagName))
+        {
+            return;
+        }
+
+        // The effect goes to the first object tagged "Sphere", not necessarily the one that
+        // entered.
+        var sphere = GameObject.FindGameObjectWithTag("Sphere").GetComponent<Sphere>();
+        sphere.GiveSpeedEffect();
+
+        // remove speed up object
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using UniRx;
+
+public class SwitchableBlock : MonoBehaviour, ISwitchable {
+
+	bool IsSwitched;
+	
+	void Start()
+	{
+		SingletonMonoBehaviourFast<GUIController>.Instance.ObservePlayClick().Subscribe(
+			_ => { 
+				if(!IsSwitched)
+				{
+					gameObject.SetActive(true);
+				}
+			}
+		).AddTo(this);
+		
+		SingletonMonoBehaviourFast<GUIController>.Instance.ObserveRetryClick().Subscribe(
+			_ => { 
+				gameObject.SetActive(true);
+				IsSwitched = false;
+			}		
+		).AddTo(this);
+	}
+	
+	public void Switch(){
+		gameObject.SetActive(false);
+		IsSwitched = true;
+	}
+
+}
