@@ -125,26 +125,29 @@ namespace UnityEngine
             return g.GetComponents<IPointerClickHandler>().Any(h => !(h is Behaviour x) || x.enabled);
         }
 
+        // The active screens and popups (a canvas's children, or root objects), their texts and tappable names.
         public static string Describe()
         {
             var sb = new StringBuilder($"scene {SceneName}, time {Time.time:F1}s\n");
             foreach (var d in dialogs) sb.Append($"dialog \"{d.title}\": {d.message} [{string.Join("] [", d.buttons)}]\n");
             string group = null;
+            var shown = new HashSet<Text>();
             foreach (var g in Engine.objects.Where(g => g.transform.parent == null && g.activeInHierarchy).SelectMany(Engine.Subtree).Where(g => g.activeInHierarchy))
             {
-                var text = g.GetComponent<Text>();
-                var tappable = IsTappable(g) || (g.GetComponent<Button>() is Button bb && bb.enabled);
-                if (!tappable && (text == null || !text.enabled || string.IsNullOrEmpty(text.text))) continue;
+                var button = g.GetComponent<Button>() is Button b && b.enabled || IsTappable(g);
+                var text = button ? g.GetComponentsInChildren<Text>().FirstOrDefault(Shows) : g.GetComponent<Text>();
+                if (!button && (text == null || !Shows(text) || shown.Contains(text))) continue;
+                if (text != null) shown.Add(text);
                 var root = g.transform;
                 while (root.parent != null && !(root.parent.parent == null && root.parent.go.GetComponent<Canvas>() != null)) root = root.parent;
                 var path = root.parent == null ? root.name : root.parent.name + "/" + root.name;
                 if (path != group) sb.Append(group = path).Append(":\n");
-                if (tappable) sb.Append($"  [{g.name}]{(IsTappable(g) ? "" : " (off)")}");
-                else sb.Append("  ");
-                if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) sb.Append($" \"{text.text.Replace("\n", " ")}\"");
-                sb.Append('\n');
+                var label = text == null ? "" : $"\"{text.text.Replace("\n", " ")}\"";
+                sb.Append(button ? $"  [{g.name}]{(IsTappable(g) ? "" : " (off)")} {label}".TrimEnd() : "  " + label).Append('\n');
             }
             return sb.ToString();
         }
+
+        static bool Shows(Text t) => t.enabled && !string.IsNullOrEmpty(t.text);
     }
 }

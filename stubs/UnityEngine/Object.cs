@@ -83,7 +83,7 @@ namespace UnityEngine
             if (type == typeof(RectTransform) && tf != null && !(tf is RectTransform)) return tf = tf.ToRect();
             if (typeof(Transform).IsAssignableFrom(type) && tf != null) return tf;
             var c = Create(type);
-            if (c is UI.Graphic || c is Canvas) AddComponent(typeof(RectTransform));
+            if ((c is EventSystems.UIBehaviour && !(c is EventSystems.EventSystem)) || c is Canvas) AddComponent(typeof(RectTransform));
             if (activeInHierarchy) Engine.Wake(c);
             return c;
         }
