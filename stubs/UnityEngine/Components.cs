@@ -108,7 +108,12 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip) => Sound(clip);
         public void PlayOneShot(AudioClip clip, float volumeScale) => Sound(clip);
         public void Stop() => startedAt = float.NegativeInfinity;
-        void Sound(AudioClip c) { if (c != null && !mute) EngineHost.Print($"sound: {c.name}"); }
+        void Sound(AudioClip c) { if (c != null && !mute && volume > 0 && AudioListener.volume > 0) EngineHost.Print($"sound: {c.name}"); }
+    }
+
+    public static class AudioListener
+    {
+        public static float volume { get; set; } = 1;
     }
 
     public class Animator : Behaviour { }

@@ -55,6 +55,7 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
+        public float progress => isDone ? 1 : 0;
     }
 
     public sealed class Coroutine : YieldInstruction

@@ -76,6 +76,7 @@ namespace UnityEngine
     {
         public static int width => 960;
         public static int height => 540;
+        public static float dpi => 160;
     }
 
     public static class Application
