@@ -45,8 +45,14 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         Material mat;
-        public Material sharedMaterial { get => mat ??= new Material(new Shader { name = "Sprites/Default" }); set => mat = value; }
-        public Material material { get => sharedMaterial; set => sharedMaterial = value; }
+        bool own;
+        public Material sharedMaterial { get => mat ??= new Material(new Shader { name = "Sprites/Default" }); set { mat = value; own = false; } }
+        // As in Unity, the first read of material gives this renderer its own copy.
+        public Material material
+        {
+            get { if (!own) { mat = new Material(sharedMaterial); own = true; } return mat; }
+            set { mat = value; own = true; }
+        }
         public int sortingOrder { get; set; }
     }
 
@@ -63,7 +69,11 @@ namespace UnityEngine
     public class Material : Object
     {
         public Material(Shader shader) { this.shader = shader; name = shader?.name ?? ""; }
-        public Material(Material source) { shader = source.shader; color = source.color; name = source.name; }
+        public Material(Material source)
+        {
+            shader = source.shader; color = source.color; mainTextureScale = source.mainTextureScale; renderQueue = source.renderQueue;
+            name = source.name + " (Instance)";
+        }
         public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
         public Vector2 mainTextureScale { get; set; } = Vector2.one;
@@ -108,7 +118,7 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip) => Sound(clip);
         public void PlayOneShot(AudioClip clip, float volumeScale) => Sound(clip);
         public void Stop() => startedAt = float.NegativeInfinity;
-        void Sound(AudioClip c) { if (c != null && !mute && volume > 0 && AudioListener.volume > 0) EngineHost.Print($"sound: {c.name}"); }
+        void Sound(AudioClip c) { if (c != null && isActiveAndEnabled && !mute && volume > 0 && AudioListener.volume > 0) EngineHost.Print($"sound: {c.name}"); }
     }
 
     public static class AudioListener

@@ -49,7 +49,9 @@ namespace UnityEngine
             var src = original as GameObject ?? (original as Component)?.gameObject;
             if (src == null)
             {
-                var copy = (Object)Activator.CreateInstance(original.GetType(), true);
+                var t = original.GetType();
+                var copy = (Object)(t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t));
                 map[original] = copy;
                 CopyFields(original, copy, map);
                 copy.name = original.name + "(Clone)";

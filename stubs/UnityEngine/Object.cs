@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -82,6 +83,7 @@ namespace UnityEngine
         {
             if (type == typeof(RectTransform) && tf != null && !(tf is RectTransform)) return tf = tf.ToRect();
             if (typeof(Transform).IsAssignableFrom(type) && tf != null) return tf;
+            foreach (var r in type.GetCustomAttributes<RequireComponent>(true)) if (GetComponent(r.type) == null) AddComponent(r.type);
             var c = Create(type);
             if ((c is EventSystems.UIBehaviour && !(c is EventSystems.EventSystem)) || c is Canvas) AddComponent(typeof(RectTransform));
             if (activeInHierarchy) Engine.Wake(c);
@@ -166,7 +168,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public int order; public string fileName, menuName; }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { internal Type type; public RequireComponent(Type type) { this.type = type; } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 }
 
