@@ -206,13 +206,14 @@ namespace UnityEngine
                 else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
                 else if (Cloner.IsList(t) || !typeof(Object).IsAssignableFrom(t)) v = Activator.CreateInstance(t, true);
                 else if (IsArt(t)) v = Placeholder(t, f.Name);
-                else if (owner != null && (t == typeof(GameObject) || IsEngine(t)))
+                else if (owner != null && t.Assembly == typeof(Object).Assembly && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)))
                 {
+                    if (concrete.TryGetValue(t, out var ct)) t = ct;
                     var ui = typeof(EventSystems.UIBehaviour).IsAssignableFrom(t) || t == typeof(RectTransform);
                     var child = ui ? new GameObject(f.Name, typeof(RectTransform)) : new GameObject(f.Name);
                     child.transform.SetParent(owner, false);
                     v = t == typeof(GameObject) ? child : typeof(Transform).IsAssignableFrom(t) ? child.transform
-                        : (object)child.AddComponent(concrete.TryGetValue(t, out var c) ? c : t);
+                        : (object)child.AddComponent(t);
                 }
                 f.SetValue(target, v);
             }
