@@ -130,7 +130,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public static Camera main => System.Array.Find(FindObjectsOfType<Camera>(), c => c.CompareTag("MainCamera"));
+        public static Camera main => System.Array.Find(FindObjectsOfType<Camera>(), c => c.enabled && c.CompareTag("MainCamera"));
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5;
         public float aspect => (float)Screen.width / Screen.height;

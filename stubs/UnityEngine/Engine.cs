@@ -9,31 +9,34 @@ namespace UnityEngine
 {
     internal static class Messages
     {
-        static readonly Dictionary<(Type, string), MethodInfo> cache = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string, bool), MethodInfo> cache = new Dictionary<(Type, string, bool), MethodInfo>();
 
-        static MethodInfo Find(Type type, string name)
+        // The script's own method of that name (private and inherited ones too): with an argument the one-parameter form
+        // is preferred and the parameterless one accepted, as Unity does.
+        static MethodInfo Find(Type type, string name, bool withArg)
         {
-            if (cache.TryGetValue((type, name), out var m)) return m;
+            if (cache.TryGetValue((type, name, withArg), out var m)) return m;
             for (var t = type; m == null && t != null && t != typeof(Behaviour); t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .Where(x => x.Name == name && x.GetParameters().Length <= 1 && !x.IsGenericMethodDefinition)
+                    .Where(x => x.Name == name && x.GetParameters().Length <= (withArg ? 1 : 0) && !x.IsGenericMethodDefinition)
                     .OrderByDescending(x => x.GetParameters().Length).FirstOrDefault();
-            return cache[(type, name)] = m;
+            return cache[(type, name, withArg)] = m;
         }
 
-        internal static bool Has(Component c, string name) => Find(c.GetType(), name) != null;
-
         // Calls the message if the script defines it; an exception is logged as Unity does.
-        internal static object Call(Component c, string name, object arg = null)
+        internal static object Call(Component c, string name) => Invoke(c, Find(c.GetType(), name, false), null);
+        internal static object Call(Component c, string name, object arg) => Invoke(c, Find(c.GetType(), name, true), arg);
+
+        static object Invoke(Component c, MethodInfo m, object arg)
         {
-            var m = Find(c.GetType(), name);
             if (m == null) return null;
             try { return m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg }); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             return null;
         }
 
-        internal static void Send(Component c, string name, object arg = null) => Call(c, name, arg);
+        internal static void Send(Component c, string name) => Call(c, name);
+        internal static void Send(Component c, string name, object arg) => Call(c, name, arg);
     }
 
     internal static class Engine

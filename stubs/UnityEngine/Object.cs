@@ -43,7 +43,7 @@ namespace UnityEngine
         public static Object FindObjectOfType(Type type) => FindAll(type).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => FindAll(typeof(T)).Cast<T>().ToArray();
         static IEnumerable<Object> FindAll(Type type) => Engine.objects.Where(g => g.activeInHierarchy).SelectMany<GameObject, Object>(g =>
-            type == typeof(GameObject) ? new Object[] { g } : g.components.Where(c => type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)));
+            type == typeof(GameObject) ? new Object[] { g } : g.components.Where(c => !c.destroyed && type.IsInstanceOfType(c)));
     }
 
     public sealed class GameObject : Object
