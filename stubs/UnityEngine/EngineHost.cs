@@ -126,7 +126,7 @@ namespace UnityEngine
             return g.GetComponents<IPointerClickHandler>().Any(h => !(h is Behaviour x) || x.enabled);
         }
 
-        // The active screens and popups (a canvas's children, or root objects), their texts and tappable names.
+        // The active screens and popups (the outermost instantiated prefab, else the root), their texts and tappable names.
         public static string Describe()
         {
             var sb = new StringBuilder($"scene {SceneName}, time {Time.time:F1}s\n");
@@ -139,9 +139,9 @@ namespace UnityEngine
                 var text = button ? g.GetComponentsInChildren<Text>().FirstOrDefault(Shows) : g.GetComponent<Text>();
                 if (!button && (text == null || !Shows(text) || shown.Contains(text))) continue;
                 if (text != null) shown.Add(text);
-                var root = g.transform;
-                while (root.parent != null && !(root.parent.parent == null && root.parent.go.GetComponent<Canvas>() != null)) root = root.parent;
-                var path = root.parent == null ? root.name : root.parent.name + "/" + root.name;
+                Transform top = null, t = g.transform;
+                for (; t.parent != null; t = t.parent) if (t.name.EndsWith("(Clone)")) top = t;
+                var path = (top ?? t).name.Replace("(Clone)", "");
                 if (path != group) sb.Append(group = path).Append(":\n");
                 var label = text == null ? "" : $"\"{text.text.Replace("\n", " ")}\"";
                 sb.Append(button ? $"  [{g.name}]{(IsTappable(g) ? "" : " (off)")} {label}".TrimEnd() : "  " + label).Append('\n');
