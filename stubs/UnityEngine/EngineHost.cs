@@ -40,6 +40,7 @@ namespace UnityEngine
             SceneName = "Main";
             Resources.cache.Clear();
             Application.dataPath = dataPath;
+            Application.ClearHandlers();
             AudioListener.volume = 1;
             PlayerPrefs.Load();
         }

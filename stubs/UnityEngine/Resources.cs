@@ -104,7 +104,8 @@ namespace UnityEngine
                 foreach (var c in cs.EnumerateArray())
                 {
                     var t = FindType(c.GetProperty("type").GetString());
-                    if (t != null) pending.Add((g.AddComponent(t), c));
+                    var existing = t == null ? null : g.GetComponent(t);
+                    if (t != null) pending.Add((existing != null && existing.GetType() == t ? existing : g.AddComponent(t), c));
                 }
             if (e.TryGetProperty("children", out var children))
                 foreach (var c in children.EnumerateArray()) Build(c, g.transform, "GameObject", pending);

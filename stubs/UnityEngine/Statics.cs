@@ -103,6 +103,7 @@ namespace UnityEngine
             EngineHost.QuitRequested = true;
             Engine.quitPending = true;
         }
+        internal static void ClearHandlers() => logMessageReceived = null;
         internal static void Log(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
     }
 
