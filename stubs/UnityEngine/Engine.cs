@@ -45,7 +45,7 @@ namespace UnityEngine
         internal static List<(Object obj, float at)> destroys = new List<(Object, float)>();
         internal static List<Coroutine> coroutines = new List<Coroutine>();
         internal static List<(MonoBehaviour mb, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
-        internal static List<(GameObject a, GameObject b, bool trigger)> contacts = new List<(GameObject, GameObject, bool)>();
+        internal static List<(GameObject a, GameObject b)> contacts = new List<(GameObject, GameObject)>();
         internal static Queue<Action> posted = new Queue<Action>();
         internal static int building;
         internal static bool quitPending;

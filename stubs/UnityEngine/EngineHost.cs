@@ -61,7 +61,7 @@ namespace UnityEngine
         public static void Contact(GameObject a, GameObject b)
         {
             if (Engine.contacts.Any(c => (c.a == a && c.b == b) || (c.a == b && c.b == a))) return;
-            Engine.contacts.Add((a, b, false));
+            Engine.contacts.Add((a, b));
             Engine.Contact(a, b, "Enter");
         }
 
