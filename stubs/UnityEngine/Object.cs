@@ -67,7 +67,8 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         public bool activeSelf => active;
-        public bool activeInHierarchy => !isAsset && !destroyed && active && (tf.parent == null || tf.parent.go.activeInHierarchy);
+        public bool activeInHierarchy => !isAsset && !destroyed && ActiveChain;
+        internal bool ActiveChain => active && (tf.parent == null || tf.parent.go.ActiveChain);
         public bool CompareTag(string tag) => this.tag == tag;
 
         public void SetActive(bool value)
@@ -105,7 +106,7 @@ namespace UnityEngine
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
-            Engine.Subtree(this).Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
+            Engine.Subtree(this).Where(g => includeInactive || g.ActiveChain).SelectMany(g => g.GetComponents<T>()).ToArray();
         public T GetComponentInParent<T>()
         {
             for (var t = tf; t != null; t = t.parent) { var c = t.go.GetComponent<T>(); if (c != null) return c; }
