@@ -49,7 +49,7 @@ namespace UniRx
         void Update()
         {
             // Work made due by work run here runs in this same frame.
-            while (queue.Count > 0 && queue[0].Due <= Time.time)
+            while (queue.Count > 0 && queue[0].Due <= Time.time + 1e-5f)
             {
                 var work = queue[0];
                 queue.RemoveAt(0);

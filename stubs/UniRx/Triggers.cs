@@ -8,7 +8,7 @@ namespace UniRx
 {
     public static class DisposableExtensions
     {
-        /// <summary>Disposes when the GameObject is destroyed, or at once if it is already gone.</summary>
+        /// <summary>Disposes when the GameObject is gone, or at once if it is already gone.</summary>
         public static T AddTo<T>(this T disposable, GameObject gameObject) where T : IDisposable
         {
             if (gameObject == null) { disposable.Dispose(); }
@@ -53,24 +53,24 @@ namespace UniRx.Triggers
         }
     }
 
-    // Each trigger completes its streams when its GameObject is destroyed.
+    // Each trigger completes its streams when its GameObject is gone.
     sealed class ObservableDestroyTrigger : MonoBehaviour
     {
         readonly List<IDisposable> disposables = new List<IDisposable>();
         readonly Subject<Unit> destroy = new Subject<Unit>();
-        bool destroyed;
+        bool gone;
 
         internal void Add(IDisposable disposable)
         {
-            if (destroyed) { disposable.Dispose(); }
+            if (gone) { disposable.Dispose(); }
             else { disposables.Add(disposable); }
         }
 
-        internal IObservable<Unit> OnDestroyAsObservable() => destroyed ? Observable.Return(Unit.Default) : destroy;
+        internal IObservable<Unit> OnDestroyAsObservable() => gone ? Observable.Return(Unit.Default) : destroy;
 
         void OnDestroy()
         {
-            destroyed = true;
+            gone = true;
             destroy.OnNext(Unit.Default);
             destroy.OnCompleted();
             foreach (var disposable in disposables) { disposable.Dispose(); }
