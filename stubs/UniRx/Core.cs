@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using RxDisposable = System.Reactive.Disposables.Disposable;
 using RxSubjects = System.Reactive.Subjects;
 
-namespace UniRx.Toolkit { }
+namespace UniRx.Toolkit { static class NamespaceMarker { } }
 
 namespace UniRx
 {
