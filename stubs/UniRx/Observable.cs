@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Concurrency;
+using UniRx.Triggers;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -247,7 +248,8 @@ namespace UniRx
 
         /// <summary>
         /// True while every element's property is true, following Add, Remove, Replace and Reset. An element that is an
-        /// inactive GameObject counts as true (StageItemManager: a broken, disabled bar must not hold Play off).
+        /// inactive GameObject counts as true, re-read as it is enabled or disabled (StageItemManager: a broken, disabled
+        /// bar must not hold Play off).
         /// </summary>
         public static IObservable<bool> AllPropertiesTrue<T>(this IReadOnlyReactiveCollection<T> source, Func<T, IReadOnlyReactiveProperty<bool>> selector) =>
             Rx.Create<bool>(observer =>
@@ -273,7 +275,12 @@ namespace UniRx
                 {
                     var property = selector(item);
                     properties[item] = (property, System.Reactive.Disposables.Disposable.Empty);
-                    properties[item] = (property, property.Subscribe(_ => Evaluate()));
+                    var connection = property.Subscribe(_ => Evaluate());
+                    if (item is GameObject go)
+                    {
+                        connection = StableCompositeDisposable.Create(connection, go.OnEnableAsObservable().Merge(go.OnDisableAsObservable()).Subscribe(_ => Evaluate()));
+                    }
+                    properties[item] = (property, connection);
                 }
                 foreach (var item in source) { Add(item); }
                 started = true;
