@@ -12,7 +12,7 @@ using Rx = System.Reactive.Linq.Observable;
 
 namespace UniRx
 {
-    public static partial class Observable
+    public static class Observable
     {
         // Factories handed on to Rx.NET; time runs on the frame loop (H8).
         public static IObservable<T> Create<T>(Func<IObserver<T>, IDisposable> subscribe) => Rx.Create(subscribe);
