@@ -69,16 +69,17 @@ namespace AssetBundles
                 {
                     foreach (var e in doc.RootElement.EnumerateArray())
                     {
-                        if (!string.Equals(e.GetProperty("name").GetString(), assetName, StringComparison.OrdinalIgnoreCase))
+                        var name = e.GetProperty("name").GetString();
+                        if (!string.Equals(name, assetName, StringComparison.OrdinalIgnoreCase))
                         {
                             continue;
                         }
                         if (e.TryGetProperty("prefab", out var prefab))
                         {
-                            return PrefabLoader.FromJson(prefab.GetRawText(), typeof(GameObject));
+                            return PrefabLoader.FromJson(prefab.GetRawText(), typeof(GameObject), name);
                         }
                         var art = typeof(UnityEngine.Object).Assembly.GetType("UnityEngine." + e.GetProperty("art").GetString());
-                        return PrefabLoader.Placeholder(art, assetName);
+                        return PrefabLoader.Placeholder(art, name);
                     }
                 }
                 Debug.LogError("[AssetBundles] no asset " + assetName + " in " + path);
