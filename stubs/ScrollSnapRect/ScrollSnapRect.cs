@@ -11,6 +11,7 @@ public class ScrollSnapRect : MonoBehaviour
     public Transform content;
 
     int? page;
+    Vector2? down;
 
     // Follows startingPage until the first page turn, so it is right whichever Awake runs first.
     public int CurrentPage => page ?? Math.Max(0, Math.Min(startingPage, PageCount - 1));
@@ -39,6 +40,24 @@ public class ScrollSnapRect : MonoBehaviour
 
     void Update()
     {
+        // A vertical swipe of the finger pages: up for the next page, down for the previous one.
+        if (Input.touchCount > 0)
+        {
+            var touch = Input.GetTouch(0);
+            if (touch.phase == TouchPhase.Began)
+            {
+                down = touch.position;
+            }
+            else if (touch.phase == TouchPhase.Ended && down.HasValue)
+            {
+                var dy = touch.position.y - down.Value.y;
+                if (Math.Abs(dy) > 50f)
+                {
+                    Turn(CurrentPage + (dy > 0 ? 1 : -1));
+                }
+                down = null;
+            }
+        }
         content.localPosition += (Target - content.localPosition) * Math.Min(1f, 10f * Time.deltaTime);
     }
 }
