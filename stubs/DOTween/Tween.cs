@@ -14,7 +14,7 @@ namespace DG.Tweening
     public abstract class Tween
     {
         internal float duration, delay, elapsed;
-        internal int loops = 1;
+        internal int loops = 1, born = Time.frameCount;
         internal bool yoyo, started, begun, killed;
         internal Ease ease;
         internal Action onStart, onComplete;
@@ -214,9 +214,10 @@ namespace DG.Tweening
         {
             void Update()
             {
+                // A tween waits a frame, so a sequence made in Awake is filled in Start before it runs.
                 foreach (var t in active.ToArray())
                 {
-                    if (!t.killed && !t.Step(Time.deltaTime))
+                    if (!t.killed && t.born != Time.frameCount && !t.Step(Time.deltaTime))
                     {
                         t.killed = true;
                     }
