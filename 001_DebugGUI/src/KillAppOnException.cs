@@ -34,7 +34,7 @@ public static class KillAppOnException
             }
             else
             {
-                Debug.Break();
+                UnityEngine.Debug.Break();
             }
         }
     }

@@ -1,0 +1,4 @@
+namespace DebugGUI
+{
+    public delegate void ListBoxCallback(ListBoxOption option);
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// One interstitial ad network that InterstitialSwitcher can show.
+/// </summary>
+public interface IInterstitial
+{
+    void Show();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A block that a Switcher toggles.
+/// </summary>
+public interface ISwitchable
+{
+    void Switch();
+}
