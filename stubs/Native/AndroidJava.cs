@@ -7,6 +7,7 @@ namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
+        static readonly JsonElement facts = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Native", "device.json"))).RootElement;
         readonly string role;
 
         internal AndroidJavaObject(string role) { this.role = role; }
@@ -18,15 +19,14 @@ namespace UnityEngine
 
         T Answer<T>(string member, object[] args)
         {
-            using var facts = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Native", "device.json")));
-            var packageName = facts.RootElement.GetProperty("packageName").GetString();
+            var packageName = facts.GetProperty("packageName").GetString();
             object answer = (role, member) switch
             {
                 ("com.unity3d.player.UnityPlayer", "currentActivity") => new AndroidJavaObject("activity"),
                 ("activity", "getPackageManager") => new AndroidJavaObject("packageManager"),
                 ("activity", "getPackageName") => packageName,
                 ("packageManager", "getPackageInfo") when (string)args[0] == packageName => new AndroidJavaObject("packageInfo"),
-                ("packageInfo", "versionCode") => facts.RootElement.GetProperty("versionCode").GetInt32(),
+                ("packageInfo", "versionCode") => facts.GetProperty("versionCode").GetInt32(),
                 _ => throw new NotSupportedException($"Android Java stand-in: {role}.{member} is not offered"),
             };
             return (T)answer;
