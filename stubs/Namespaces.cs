@@ -1,4 +1,5 @@
 // Stand-in for namespaces the game imports but takes nothing from: Zenject, VoltRx, UnityEngine.AssetBundles.
-namespace Zenject { }
-namespace VoltRx { }
-namespace UnityEngine.AssetBundles { }
+// A namespace reaches another assembly only through a type, hence the markers.
+namespace Zenject { static class NamespaceMarker { } }
+namespace VoltRx { static class NamespaceMarker { } }
+namespace UnityEngine.AssetBundles { static class NamespaceMarker { } }
