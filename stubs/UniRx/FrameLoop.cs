@@ -101,7 +101,8 @@ namespace UniRx
 
         public IDisposable Schedule<TState>(TState state, TimeSpan dueTime, Func<IScheduler, TState, IDisposable> action)
         {
-            var work = new FrameDispatcher.Work(Time.time + (float)Math.Max(0, dueTime.TotalSeconds), () => action(this, state));
+            // Time stands still within a frame, so work due later (however little) waits for a later frame.
+            var work = new FrameDispatcher.Work(Time.time + (dueTime > TimeSpan.Zero ? Math.Max((float)dueTime.TotalSeconds, Time.deltaTime) : 0), () => action(this, state));
             FrameDispatcher.Current.Enqueue(work);
             return work;
         }
