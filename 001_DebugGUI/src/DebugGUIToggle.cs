@@ -14,6 +14,7 @@ public class DebugGUIToggle : MonoBehaviour
 
         if (!window.visible && visible)
         {
+            window.visible = GUI.Button(new Rect(5, 5, 100, 25), window.title);
         }
     }
 }

@@ -147,7 +147,7 @@ namespace UnityEngine
                 var label = text == null ? "" : $"\"{text.text.Replace("\n", " ")}\"";
                 sb.Append(button ? $"  [{g.name}]{(IsTappable(g) ? "" : " (off)")} {label}".TrimEnd() : "  " + label).Append('\n');
             }
-            return sb.ToString();
+            return sb.Append(GuiPass.Describe()).ToString();
         }
 
         static bool Shows(Text t) => t.enabled && !string.IsNullOrEmpty(t.text);
