@@ -5,11 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-[CollectionDefinition("Engine", DisableParallelization = true)]
-public class EngineCollection { }
-
 /// <summary>The start (issue 3) through the host's boot code: title, login, download, world select.</summary>
-[Collection("Engine")]
 public class StartTests : IDisposable
 {
     readonly string data = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
