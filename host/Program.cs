@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>The console start: boots, then runs frames and reads the player's commands on standard input.</summary>
@@ -18,34 +19,26 @@ static class Program
             var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (w.Length == 0) continue;
             var rest = line.Trim().Substring(w[0].Length).Trim();
-            try
+            var n = w.Skip(1).Select(x => float.TryParse(x, NumberStyles.Float, CultureInfo.InvariantCulture, out var f) ? f : float.NaN).ToArray();
+            var numbers = n.Length > 0 && !n.Any(float.IsNaN);
+            switch (w[0])
             {
-                switch (w[0])
-                {
-                    case "tap": if (!EngineHost.Tap(rest)) EngineHost.Print("nothing to tap named " + rest); break;
-                    case "key" when Enum.TryParse<KeyCode>(rest, true, out var key): EngineHost.Key(key); break;
-                    case "touch": EngineHost.Touch(F(w[1]), F(w[2])); break;
-                    case "drag": EngineHost.Drag(F(w[1]), F(w[2])); break;
-                    case "release": EngineHost.Release(); break;
-                    case "contact":
-                        var (a, b) = (GameObject.Find(w[1]), GameObject.Find(w[2]));
-                        if (a && b) EngineHost.Contact(a, b); else EngineHost.Print("no object named " + (a ? w[2] : w[1]));
-                        break;
-                    case "wait": EngineHost.Run(F(w[1])); continue;
-                    case "show": Console.Write(EngineHost.Describe()); continue;
-                    case "quit": EngineHost.Quit(); return;
-                    default: Console.WriteLine(Usage); continue;
-                }
-            }
-            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
-            {
-                Console.WriteLine(Usage);
-                continue;
+                case "tap": if (!EngineHost.Tap(rest)) EngineHost.Print("nothing to tap named " + rest); break;
+                case "key" when Enum.TryParse<KeyCode>(rest, true, out var key): EngineHost.Key(key); break;
+                case "touch" when numbers && n.Length == 2: EngineHost.Touch(n[0], n[1]); break;
+                case "drag" when numbers && n.Length == 2: EngineHost.Drag(n[0], n[1]); break;
+                case "release": EngineHost.Release(); break;
+                case "contact" when w.Length == 3:
+                    var (a, b) = (GameObject.Find(w[1]), GameObject.Find(w[2]));
+                    if (a && b) EngineHost.Contact(a, b); else EngineHost.Print("no object named " + (a ? w[2] : w[1]));
+                    break;
+                case "wait" when numbers && n.Length == 1: EngineHost.Run(n[0]); continue;
+                case "show": Console.Write(EngineHost.Describe()); continue;
+                case "quit": EngineHost.Quit(); return;
+                default: Console.WriteLine(Usage); continue;
             }
             EngineHost.Run(1);
         }
         EngineHost.Quit();
     }
-
-    static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 }
