@@ -6,30 +6,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The start (issue 3) through the host's boot code: title, login, download, world select.</summary>
-public class StartTests : IDisposable
+public class StartTests : GameTest
 {
-    readonly string data = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
-    readonly List<string> output = new List<string>();
-
-    public StartTests() { EngineHost.Output += output.Add; }
-
-    public void Dispose()
-    {
-        EngineHost.Output -= output.Add;
-        EngineHost.Reset(data);
-        Directory.Delete(data, true);
-    }
-
-    void StartGame()
-    {
-        Boot.Start(data);
-        KillAppOnException.Disable();
-        EngineHost.Run(1);
-        Assert.True(EngineHost.Tap("startButton"));
-    }
-
-    static string Screen => ScreenManager.Instance.stateManager.current.name;
-
     [Fact]
     public void StartDownloadsOnceThenOpensWorldSelect()
     {
