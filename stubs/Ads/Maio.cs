@@ -12,6 +12,9 @@ public static class Maio
     {
         Debug.Log("[maio] start " + mediaId);
         started = true;
+        // A new start (a new run after EngineHost.Reset) drops the previous run's handlers.
+        OnFinishedAd = null;
+        OnClosedAd = null;
     }
 
     public static bool CanShow() => started;
