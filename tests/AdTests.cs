@@ -20,7 +20,7 @@ public class AdTests : GameTest
 
     int Count(string pattern) => output.Count(l => Regex.IsMatch(l, pattern));
 
-    static string[] Banners() => new[] { "AdMob", "IMobile", "Nend" }.Where(n => GameObject.Find("BannerSwitcher").transform.Find(n).gameObject.activeSelf).ToArray();
+    static string[] Banners() => new[] { "AdMob", "IMobile", "Nend" }.Where(n => GameObject.Find("Boot/BannerSwitcher/" + n)).ToArray();
 
     int Shows(string place)
     {
@@ -39,10 +39,8 @@ public class AdTests : GameTest
     {
         StartToWorldSelect();
         EngineHost.Reset(data);
-        Assert.Equal(new[] { 40, 70 }, PlayerPrefsAdControl.GetBannerProportion());
-        Assert.Equal(new[] { 50 }, PlayerPrefsAdControl.GetRectangleProportion());
-        Assert.Equal(new[] { 40, 70 }, PlayerPrefsAdControl.GetInterstitialProportion());
-        Assert.Equal(new[] { 50, 100 }, PlayerPrefsAdControl.GetVideoProportion());
+        Assert.Equal(new[] { new[] { 40, 70 }, new[] { 50 }, new[] { 40, 70 }, new[] { 50, 100 } }, new[] { PlayerPrefsAdControl.GetBannerProportion(),
+            PlayerPrefsAdControl.GetRectangleProportion(), PlayerPrefsAdControl.GetInterstitialProportion(), PlayerPrefsAdControl.GetVideoProportion() });
     }
 
     [Fact]
@@ -123,7 +121,7 @@ public class AdTests : GameTest
         RectangleBannerSwitcher.HideOnLoadingStage();
         Assert.Equal("[AdMob] hide " + loading, output.Last());
         PlayerPrefsAdControl.SetRectangleProportion("0");
-        var view = "[i-mobile] view " + output.First(l => l.Contains("SPOT_ID_PAUSE at")).Split(' ').Last();
+        var view = "[i-mobile] view " + output.First(l => l.Contains("PAUSE at")).Split(' ').Last();
         RectangleBannerSwitcher.ShowOnPause();
         Assert.Equal(view + " shown", output.Last());
         RectangleBannerSwitcher.HideOnPause();
@@ -183,11 +181,10 @@ public class AdTests : GameTest
     public void ALoggedExceptionKillsTheHostAndASecondPresenterIsDestroyed()
     {
         // The host as a child process; a login reply the game cannot parse makes it log an exception.
-        var server = Directory.CreateDirectory(Path.Combine(data, "server", "metadata.example")).FullName;
-        File.WriteAllText(Path.Combine(server, "data"), "{\"maintenance\": \"?\"}");
-        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll")) { RedirectStandardInput = true, RedirectStandardOutput = true };
-        start.Environment["GAME_SERVER"] = Path.GetDirectoryName(server);
-        start.Environment["GAME_DATA_PATH"] = data;
+        var server = Path.Combine(data, "server");
+        File.WriteAllText(Directory.CreateDirectory(Path.Combine(server, "metadata.example")).FullName + "/data", "{\"maintenance\": \"?\"}");
+        var start = new ProcessStartInfo("dotnet", AppContext.BaseDirectory + "Host.dll") { RedirectStandardInput = true, RedirectStandardOutput = true };
+        (start.Environment["GAME_SERVER"], start.Environment["GAME_DATA_PATH"]) = (server, data);
         using (var host = Process.Start(start))
         {
             host.StandardInput.Write("tap startButton\nwait 2\n");
