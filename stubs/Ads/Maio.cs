@@ -12,6 +12,7 @@ public static class Maio
     {
         Debug.Log("[maio] start " + mediaId);
         started = true;
+        OnFinishedAd = null; OnClosedAd = null; // a new boot (tests boot many in one process) drops the last one's listeners
     }
 
     public static bool CanShow() => started;
