@@ -27,10 +27,9 @@ public class CollectionButton : MonoBehaviour
                                             .Subscribe(_ =>
         {
             var count = SingletonMonoBehaviourFast<UserCoinData>.Instance.CountUnreadCollectionItems();
-            // A positive count only sets the text and never activates the badge, so once hidden it
-            // stays hidden.
             if (count > 0)
             {
+                badge.SetActive(true);
                 badgeText.text = count.ToString();
             }
             else
