@@ -95,8 +95,8 @@ public class CollectionTests : GameTest
         Assert.NotNull(Find<GachaEffectController>());
         Assert.Equal(0, ES2.Load<int>("number_of_coin"));
         Assert.Equal(10, User.NumberOfCard.Value);
-        Assert.Single(Enumerable.Range(0, 5), User.IsCollectionItemUnlocked);
-        Assert.False(User.IsCollectionItemUnlocked(4));
+        Assert.Single(User.CollectionItemUnlockFlags, f => f);
+        Assert.False(User.IsCollectionItemUnlocked(86));
 
         Tap("closeButton", 2);
         Assert.False(gacha.handleSoysauceButton.enabled);
@@ -119,7 +119,7 @@ public class CollectionTests : GameTest
         var gacha = Find<Gacha>();
         Assert.False(gacha.handleCoinButton.enabled);
         Assert.False(gacha.handleSoysauceButton.enabled);
-        Assert.False(User.IsCollectionItemUnlocked(4));
+        Assert.False(User.IsCollectionItemUnlocked(86));
     }
 
     [Fact]
@@ -127,7 +127,7 @@ public class CollectionTests : GameTest
     {
         StartToWorldSelect();
         PackDataCollection.Instance.UnlockPack("SPack1");
-        Assert.True(User.IsCollectionItemUnlocked(4));
+        Assert.True(User.IsCollectionItemUnlocked(86));
         Tap("CollectionButton");
         Assert.Equal("1/5", Find<CollectionUI>().numberOfStickers.text);
     }
