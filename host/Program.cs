@@ -11,7 +11,9 @@ static class Program
     static void Main(string[] args)
     {
         var stage = Array.IndexOf(args, "--stage");
-        Boot.Start(Environment.GetEnvironmentVariable("GAME_DATA_PATH"), stage >= 0 && stage + 1 < args.Length ? args[stage + 1] : null);
+        var data = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+        if (args.Contains("--debug-gui")) DebugGuiExample.Start(data);
+        else Boot.Start(data, stage >= 0 && stage + 1 < args.Length ? args[stage + 1] : null);
         EngineHost.Run(1);
         string line;
         while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)

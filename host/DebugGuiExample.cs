@@ -1,6 +1,5 @@
-// Debug GUI example: a DebugGUI.Window with a control of each kind, driven by typed commands like the host's.
+// Debug GUI example (`--debug-gui`): a DebugGUI.Window with a control of each kind, driven by the host's commands.
 using System;
-using System.Globalization;
 using DebugGUI;
 using UnityEngine;
 
@@ -12,11 +11,11 @@ class DrawAction : Control
     public override void Draw() => draw();
 }
 
-static class Program
+static class DebugGuiExample
 {
-    static void Main()
+    public static void Start(string dataPath)
     {
-        EngineHost.Reset(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "debuggui-example"));
+        EngineHost.Reset(dataPath);
         var go = new GameObject("DebugGUI");
         var window = go.AddComponent<DebugGUI.Window>();
         window.sizeMode = DebugGUI.Window.SizeMode.Percent;
@@ -54,27 +53,5 @@ static class Program
                 }
             } }),
         }));
-
-        EngineHost.Run(1);
-        Console.Write(EngineHost.Describe());
-        string line;
-        while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
-        {
-            var words = line.Trim().Split(' ', 2);
-            var rest = words.Length > 1 ? words[1] : "";
-            float Arg(int i) => float.Parse(rest.Split(' ')[i], CultureInfo.InvariantCulture);
-            switch (words[0])
-            {
-                case "tap": if (!EngineHost.Tap(rest)) Console.WriteLine($"nothing to tap: {rest}"); break;
-                case "show": Console.Write(EngineHost.Describe()); continue;
-                case "touch": EngineHost.Touch(Arg(0), Arg(1)); break;
-                case "drag": EngineHost.Drag(Arg(0), Arg(1)); break;
-                case "release": EngineHost.Release(); break;
-                case "wait": EngineHost.Run(Arg(0)); continue;
-                case "quit": EngineHost.Quit(); continue;
-                default: Console.WriteLine("commands: tap TEXT, show, touch X Y, drag X Y, release, wait SECONDS, quit"); continue;
-            }
-            EngineHost.Run(1);
-        }
     }
 }
