@@ -67,19 +67,18 @@ public class ShopTests : GameTest
     {
         StartToWorldSelect();
         var pack = PackDataCollection.Instance.GetPackData("SPack1");
-        // SelectExtraWorld's locked SPack1 button makes this call.
-        UnlockExtraPackPopup.Create(GooglePaymentManager.extrapack1);
-        EngineHost.Run(0.1f);
+        Tap("ExtraWorldButton");
+        Tap("lockedPackButton");
         Assert.Equal("「スペシャル」追加Boxを\n購入しますか？|¥360", Texts<UnlockExtraPackPopup>());
         Tap("purchaseButton", 1.5f);
         Assert.False(pack.IsUnlocked.Value);
         Assert.Equal("購入に失敗しました", Find<PurchaseCompletedPopup>().GetComponentInChildren<Text>().text);
 
         Billing.ApproveNextPurchaseForTest();
-        UnlockExtraPackPopup.Create(GooglePaymentManager.extrapack1);
-        EngineHost.Run(0.1f);
+        Tap("lockedPackButton");
         Tap("purchaseButton", 1.5f);
         Assert.True(pack.IsUnlocked.Value);
+        Assert.True(EngineHost.Tap("packButton"));
         Assert.True(UserCoinData.Instance.CollectionItemUnlockFlags[86]);
         Assert.True(ES2.LoadList<PackData>("pack_data").Single(p => p.PackId == "SPack1").IsUnlocked.Value);
         Assert.Contains(output, l => l.StartsWith("Cousume Responce: 0"));
