@@ -12,9 +12,7 @@ public static class Maio
     {
         Debug.Log("[maio] start " + mediaId);
         started = true;
-        // A new start (a new run after EngineHost.Reset) drops the previous run's handlers.
-        OnFinishedAd = null;
-        OnClosedAd = null;
+        OnFinishedAd = null; OnClosedAd = null; // a new boot (tests boot many in one process) drops the last one's listeners
     }
 
     public static bool CanShow() => started;
