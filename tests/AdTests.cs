@@ -74,18 +74,22 @@ public class AdTests : GameTest
     }
 
     [Fact]
-    public void InterstitialsGiveACoinOnIMobileCloseAndNendShow()
+    public void StageSelectVisitsShowInterstitialsThatGiveACoinOnIMobileCloseAndNendShow()
     {
-        BootToTitle();
+        StartToWorldSelect();
         Solve("Pack1", 10);
         var coins = UserCoinData.Instance.NumberOfCoin;
         foreach (var (share, network, coin) in new[] { ("100:100", "AdMob", 0), ("0:100", "i-mobile", 1), ("0:0", "nend", 1) })
         {
             PlayerPrefsAdControl.SetInterstitialProportion(share);
-            var (before, loads) = (coins.Value, Count("AdMob. load interstitial"));
-            Assert.Equal(1, Shows("select_stage") + Shows("select_stage") + Shows("select_stage"));
-            Assert.StartsWith($"[{network}] show", output.Last());
-            EngineHost.Run(1);
+            var (before, loads, shown) = (coins.Value, Count("AdMob. load interstitial"), Count(Interstitial));
+            for (var i = 0; i < 3; i++)
+            {
+                Tap("Pack1");
+                Tap("backButton");
+            }
+            Assert.Equal(shown + 1, Count(Interstitial));
+            Assert.Equal(1, Count($"^.{network}. ({Interstitial})"));
             Assert.Equal(before + coin, coins.Value);
             Assert.Equal(loads + 1 - coin, Count("AdMob. load interstitial"));
         }
