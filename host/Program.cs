@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>The console start: boots, then runs frames and reads the player's commands on standard input.</summary>
 static class Program
 {
-    const string Usage = "commands: tap NAME | key escape | touch X Y | drag X Y | release | contact A B | wait SECONDS | show | quit";
+    const string Usage = "commands: tap NAME | key escape | touch X Y | drag X Y | release | contact A B | wait SECONDS | pause | resume | show | quit";
 
     static void Main(string[] args)
     {
@@ -35,6 +35,8 @@ static class Program
                     if (a && b) EngineHost.Contact(a, b); else EngineHost.Print("no object named " + (a ? w[2] : w[1]));
                     break;
                 case "wait" when numbers && n.Length == 1: EngineHost.Run(n[0]); continue;
+                case "pause": EngineHost.Pause(true); break;
+                case "resume": EngineHost.Pause(false); break;
                 case "show": Console.Write(EngineHost.Describe()); continue;
                 case "quit": EngineHost.Quit(); return;
                 default: Console.WriteLine(Usage); continue;
