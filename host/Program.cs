@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>The console start: boots, then runs frames and reads the player's commands on standard input.</summary>
 static class Program
 {
-    const string Usage = "commands: tap NAME | key escape | touch X Y | drag X Y | release | contact A B | wait SECONDS | show | quit";
+    const string Usage = "commands: tap NAME | key escape | touch X Y | drag X Y | release | contact A B | separate A B | wait SECONDS | show | quit";
 
     static void Main(string[] args)
     {
@@ -28,9 +28,9 @@ static class Program
                 case "touch" when numbers && n.Length == 2: EngineHost.Touch(n[0], n[1]); break;
                 case "drag" when numbers && n.Length == 2: EngineHost.Drag(n[0], n[1]); break;
                 case "release": EngineHost.Release(); break;
-                case "contact" when w.Length == 3:
+                case "contact" or "separate" when w.Length == 3:
                     var (a, b) = (GameObject.Find(w[1]), GameObject.Find(w[2]));
-                    if (a && b) EngineHost.Contact(a, b); else EngineHost.Print("no object named " + (a ? w[2] : w[1]));
+                    if (a && b && w[0] == "contact") EngineHost.Contact(a, b); else if (a && b) EngineHost.Separate(a, b); else EngineHost.Print("no object named " + (a ? w[2] : w[1]));
                     break;
                 case "wait" when numbers && n.Length == 1: EngineHost.Run(n[0]); continue;
                 case "show": Console.Write(EngineHost.Describe()); continue;

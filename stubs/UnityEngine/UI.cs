@@ -168,7 +168,7 @@ namespace UnityEngine.UI
                 Vector2 centre = canvas.InverseTransformPoint(rt.position);
                 Vector2 size = Vector3.Scale(rt.sizeDelta, Vector3.Scale(rt.lossyScale, Inverse(canvas.lossyScale)));
                 var p = eventData.position - new Vector2(Screen.width / 2f, Screen.height / 2f);
-                if (Mathf.Abs(p.x - centre.x) <= size.x / 2 && Mathf.Abs(p.y - centre.y) <= size.y / 2)
+                if (Mathf.Abs(p.x - centre.x) < size.x / 2 && Mathf.Abs(p.y - centre.y) < size.y / 2)
                     resultAppendList.Add(new RaycastResult { gameObject = g.gameObject });
             }
         }
