@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,25 +8,14 @@ using Object = UnityEngine.Object;
 /// <summary>The menus (issue 4): world and extra world, stage list, start dialog, lives, bonuses, settings, sound, back.</summary>
 public class MenuTests : GameTest
 {
-    readonly List<string> logged = new List<string>();
-
     static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
     static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
     static void Back() { EngineHost.Key(KeyCode.Escape); EngineHost.Run(1); }
 
-    void StartMenus()
-    {
-        StartToWorldSelect();
-        Application.logMessageReceived += (message, stack, type) => logged.Add(message + stack);
-    }
-
-    // Opened, or asked for while its description (another issue's) is missing.
-    void AssertOpened<T>(string create) where T : Object => Assert.True(Find<T>() != null || logged.Any(l => l.Contains(create)), create);
-
     [Fact]
     public void WorldSelectPagesOpensPacksAndQuitsOnBack()
     {
-        StartMenus();
+        StartToWorldSelect();
         var world = Find<SelectWorld>();
         Assert.Equal(new[] { 0f, 1f }, new[] { world.upArrow.color.a, world.downArrow.color.a });
         Assert.False(EngineHost.Tap("Pack2"));
@@ -50,13 +38,14 @@ public class MenuTests : GameTest
     [Fact]
     public void ExtraPackOffersItsUnlockThenOpensLikeANormalPack()
     {
-        StartMenus();
+        StartToWorldSelect();
         Tap("ExtraWorldButton");
         var pack = Find<StageExtraPackButton>();
         Assert.Equal("スペシャル", pack.lockedPackName.text);
         Assert.False(pack.packButton.gameObject.activeSelf);
         Tap("lockedPackButton");
-        AssertOpened<UnlockExtraPackPopup>("UnlockExtraPackPopup.Create");
+        Assert.NotNull(Find<UnlockExtraPackPopup>());
+        Tap("closeButton");
         PackDataCollection.Instance.UnlockPack("SPack1");
         Assert.Equal("0 / 15", pack.NumberOfSolved.text);
         Tap("packButton");
@@ -68,7 +57,7 @@ public class MenuTests : GameTest
     [Fact]
     public void StageListShowsPickupsSolvedAndCompleteAndBackKeyReturns()
     {
-        StartMenus();
+        StartToWorldSelect();
         var cards = StageCardData.Instance;
         cards.ObtainOneCard("Pack1-01", 1);
         cards.SetSolved("Pack1-01");
@@ -87,7 +76,7 @@ public class MenuTests : GameTest
     [Fact]
     public void StartDialogShowsTheStageAndStartSpendsALifeIfAny()
     {
-        StartMenus();
+        StartToWorldSelect();
         var lives = LifeData.Instance.NumberOfLife;
         lives.Value = 0;
         Tap("Pack1");
@@ -95,8 +84,9 @@ public class MenuTests : GameTest
         var dialog = Find<ConfirmStartDialog>();
         Assert.Equal(new[] { "パック1 - 2", "3", "Pack1-02" }, new[] { dialog.stageTitle.text, dialog.coins.text, dialog.stageCapture.sprite.texture.name });
         Tap("startButton");
-        AssertOpened<LifeShortagePopup>("LifeShortagePopup.Create");
+        Assert.NotNull(Find<LifeShortagePopup>());
         Assert.Equal((0, "SelectStage"), (lives.Value, Screen));
+        Tap("closeButton");
         lives.Value = 5;
         Tap("Stage2");
         Tap("closeButton");
@@ -106,26 +96,26 @@ public class MenuTests : GameTest
         Assert.Null(Find<ConfirmStartDialog>());
         Tap("Stage2");
         Tap("startButton");
-        Assert.Equal((4, "Stage"), (lives.Value, Screen));
+        Assert.Equal((4, "Pack1-02"), (lives.Value, Find<Stage>().StageId));
     }
 
     [Fact]
-    public void HeaderShowsCountsAndItsButtonsOpenTheShopsAndCollection()
+    public void HeaderShowsCountsAndTheStageListsStoreButtonsOpenTheShops()
     {
-        StartMenus();
+        StartToWorldSelect();
         Assert.Equal(new[] { "1", "10" }, new[] { Text("numberOfCoin"), Text("numberOfCard") });
+        Tap("Pack1");
         Tap("CoinStoreButton");
+        Assert.NotNull(Find<ShopCoin>());
+        Tap("closeButton");
         Tap("LifeStoreButton");
-        Tap("CollectionButton");
-        AssertOpened<ShopCoin>("ShopCoin.Create");
-        AssertOpened<ShopLife>("ShopLife.Create");
-        AssertOpened<CollectionScreen>("CollectionScreen.Create");
+        Assert.NotNull(Find<ShopLife>());
     }
 
     [Fact]
     public void LifeDisplayShowsFullTimeToNextLifeOrExtraLives()
     {
-        StartMenus();
+        StartToWorldSelect();
         var display = Find<LifeDisplay>().transform;
         string Hearts() => string.Concat(Enumerable.Range(1, 5).Select(i => display.Find(i.ToString()).GetComponent<Image>().color.a == 1 ? "v" : "."));
         Assert.Equal(("FULL", "vvvvv"), (Text("timer"), Hearts()));
@@ -142,7 +132,7 @@ public class MenuTests : GameTest
     [Fact]
     public void FirstBonusPaysOnceOnTheNextStageListBeforeTheDailyBonus()
     {
-        StartMenus();
+        StartToWorldSelect();
         FirstSoysauceBonus.State = FirstSoysauceBonusState.Receivable;
         LoginBonusData.Instance.LastUpdatedAt = DateTime.Now.AddDays(-1);
         Tap("Pack1");
@@ -179,7 +169,7 @@ public class MenuTests : GameTest
     [Fact]
     public void SerialCodeGivesCoinsAndLivesOnceAndLinksOpen()
     {
-        StartMenus();
+        StartToWorldSelect();
         Tap("SettingButton");
         Tap("serialCodeButton");
         Assert.Equal((31, 15), (ES2.Load<int>("number_of_coin"), ES2.Load<int>("number_of_life")));
@@ -199,7 +189,7 @@ public class MenuTests : GameTest
     [Fact]
     public void SoundSwitchIsRememberedAndClicksWhenTurnedOn()
     {
-        StartMenus();
+        StartToWorldSelect();
         Tap("SettingButton");
         Tap("AudioSwitch");
         StartGame();
@@ -219,7 +209,7 @@ public class MenuTests : GameTest
     [Fact]
     public void RouletteIsABlankScreenAndBackReturnsToTheLastOne()
     {
-        StartMenus();
+        StartToWorldSelect();
         ScreenManager.GotoRoulette();
         Assert.Equal("Roulette", Screen);
         Tap("backButton");
