@@ -21,7 +21,6 @@ namespace UniRx
         public static IObservable<T> Throw<T>(Exception error) => Rx.Throw<T>(error);
         public static IObservable<T> Never<T>() => Rx.Never<T>();
         public static IObservable<int> Range(int start, int count) => Rx.Range(start, count);
-        public static IObservable<T> Merge<T>(params IObservable<T>[] sources) => Rx.Merge(sources);
         public static IObservable<long> Timer(TimeSpan dueTime) => Rx.Timer(dueTime, FrameScheduler.Instance);
         public static IObservable<long> Interval(TimeSpan period) => Rx.Interval(period, FrameScheduler.Instance);
 

@@ -18,7 +18,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
-        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
     }
 
     public class CircleCollider2D : Collider2D
@@ -46,13 +45,9 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         Material mat;
         bool own;
-        public Material sharedMaterial { get => mat ??= new Material(new Shader { name = "Sprites/Default" }); set { mat = value; own = false; } }
+        public Material sharedMaterial => mat ??= new Material(new Shader { name = "Sprites/Default" });
         // As in Unity, the first read of material gives this renderer its own copy.
-        public Material material
-        {
-            get { if (!own) { mat = new Material(sharedMaterial); own = true; } return mat; }
-            set { mat = value; own = true; }
-        }
+        public Material material { get { if (!own) { mat = new Material(sharedMaterial); own = true; } return mat; } }
         public int sortingOrder { get; set; }
     }
 
@@ -116,7 +111,6 @@ namespace UnityEngine
         public bool isPlaying => clip != null && (loop ? startedAt >= 0 : Time.time < startedAt + clip.length);
         public void Play() { startedAt = Time.time; Sound(clip); }
         public void PlayOneShot(AudioClip clip) => Sound(clip);
-        public void PlayOneShot(AudioClip clip, float volumeScale) => Sound(clip);
         public void Stop() => startedAt = float.NegativeInfinity;
         void Sound(AudioClip c) { if (c != null && isActiveAndEnabled && !mute && volume > 0 && AudioListener.volume > 0) EngineHost.Print($"sound: {c.name}"); }
     }
@@ -131,7 +125,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public static Camera main => System.Array.Find(FindObjectsOfType<Camera>(), c => c.enabled && c.CompareTag("MainCamera"));
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5;
         public float aspect => (float)Screen.width / Screen.height;
         public Matrix4x4 worldToCameraMatrix
@@ -147,11 +140,6 @@ namespace UnityEngine
             var c = transform.position;
             return new Vector3(c.x + (p.x / Screen.width - 0.5f) * 2 * orthographicSize * aspect, c.y + (p.y / Screen.height - 0.5f) * 2 * orthographicSize, c.z + p.z);
         }
-        public Vector3 WorldToScreenPoint(Vector3 p)
-        {
-            var c = transform.position;
-            return new Vector3(((p.x - c.x) / (2 * orthographicSize * aspect) + 0.5f) * Screen.width, ((p.y - c.y) / (2 * orthographicSize) + 0.5f) * Screen.height, p.z - c.z);
-        }
     }
 
     public class Canvas : Behaviour
@@ -165,7 +153,5 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 }

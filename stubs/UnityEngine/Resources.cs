@@ -67,7 +67,6 @@ namespace UnityEngine
             return o;
         }
 
-        internal static Object FromJson(string json, Type type) => FromJson(json, type, "GameObject");
         internal static Object FromJson(string json, Type type, string name)
         {
             using var doc = JsonDocument.Parse(json, options);

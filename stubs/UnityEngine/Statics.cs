@@ -6,20 +6,18 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
     public enum RuntimePlatform { Android, IPhonePlayer }
-    public enum ForceMode2D { Force, Impulse }
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+    public enum ForceMode2D { Impulse }
+    public enum TextureFormat { RGB24 = 3 }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Time
     {
         public static int frameCount { get; internal set; }
         public static float deltaTime => 1f / 60;
-        public static float unscaledDeltaTime => deltaTime;
         public static float time => frameCount / 60f;
-        public static float unscaledTime => time;
         public static float realtimeSinceStartup => time;
     }
 
@@ -27,7 +25,6 @@ namespace UnityEngine
     {
         public TouchPhase phase { get; set; }
         public Vector2 position { get; set; }
-        public int fingerId { get; set; }
     }
 
     public static class Input
@@ -63,13 +60,11 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) => s.keysDown.Contains(key);
         public static bool GetKeyUp(KeyCode key) => s.keysUp.Contains(key);
-        public static bool GetKey(KeyCode key) => s.keysDown.Contains(key);
         public static int touchCount => s.touchCount;
         public static Touch GetTouch(int index) => s.touch;
         public static Vector3 mousePosition => s.position;
         public static bool GetMouseButton(int button) => button == 0 && s.touchCount > 0 && s.touch.phase != TouchPhase.Ended;
         public static bool GetMouseButtonDown(int button) => button == 0 && s.touchCount > 0 && s.touch.phase == TouchPhase.Began;
-        public static bool GetMouseButtonUp(int button) => button == 0 && s.touchCount > 0 && s.touch.phase == TouchPhase.Ended;
     }
 
     public static class Screen
@@ -118,11 +113,9 @@ namespace UnityEngine
         public static void Log(object message) => Write(message, LogType.Log);
         public static void Log(object message, Object context) => Write(message, LogType.Log);
         public static void LogWarning(object message) => Write(message, LogType.Warning);
-        public static void LogWarning(object message, Object context) => Write(message, LogType.Warning);
         public static void LogError(object message) => Write(message, LogType.Error);
         public static void LogError(object message, Object context) => Write(message, LogType.Error);
         public static void LogException(Exception e) => Write($"{e.GetType().Name}: {e.Message}", LogType.Exception, e.StackTrace ?? "");
-        public static void LogException(Exception e, Object context) => LogException(e);
         public static void Break() { }
     }
 
@@ -142,13 +135,9 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? (int)v.GetDouble() : defaultValue;
         public static void SetInt(string key, int value) => Set(key, value);
-        public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? (float)v.GetDouble() : defaultValue;
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
         public static void SetString(string key, string value) => Set(key, value);
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) => Values.Remove(key);
         public static void Save() => System.IO.File.WriteAllText(File, JsonSerializer.Serialize(Values));
     }
 
