@@ -13,6 +13,16 @@ public class ShopTests : GameTest
     static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
     static string Texts<T>() where T : Component => string.Join("|", Find<T>().GetComponentsInChildren<Text>().Select(t => t.text));
 
+    void BuyFiveLivesWith(int coins)
+    {
+        StartToWorldSelect();
+        UserCoinData.Instance.UseCoins(Coins);
+        UserCoinData.Instance.GainCoins(coins);
+        Tap("LifeStoreButton");
+        Tap("Life5");
+        Tap("execButton");
+    }
+
     [Fact]
     public void BillingStartAddsTheProductsWithTitlesAndPrices()
     {
@@ -87,12 +97,7 @@ public class ShopTests : GameTest
     [Fact]
     public void LifeShopSpendsExactlyEnoughCoinsForLives()
     {
-        StartToWorldSelect();
-        UserCoinData.Instance.UseCoins(Coins);
-        UserCoinData.Instance.GainCoins(50);
-        Tap("LifeStoreButton");
-        Tap("Life5");
-        Tap("execButton");
+        BuyFiveLivesWith(50);
         Assert.Equal((10, 10), (Coins, Lives));
         Tap("Life1");
         Tap("execButton");
@@ -103,12 +108,7 @@ public class ShopTests : GameTest
     [Fact]
     public void TooFewCoinsForLivesOpensCoinShortageThenCoinShop()
     {
-        StartToWorldSelect();
-        UserCoinData.Instance.UseCoins(Coins);
-        UserCoinData.Instance.GainCoins(39);
-        Tap("LifeStoreButton");
-        Tap("Life5");
-        Tap("execButton");
+        BuyFiveLivesWith(39);
         Assert.Equal((39, 5), (Coins, Lives));
         Assert.Null(Find<RecoveryLifePopup>());
         Assert.NotNull(Find<CoinShortagePopup>());
