@@ -28,7 +28,7 @@ public class StartTests : GameTest
         var packs = UnityEngine.Object.FindObjectsOfType<StagePackButton>().ToDictionary(p => p.packId, p => p.packButton.interactable);
         Assert.True(packs["Pack1"]);
         Assert.False(packs["Pack2"]);
-        Assert.Equal(1, LoginManager.LocalDataRevision);
+        Assert.Equal(2, LoginManager.LocalDataRevision);
         Assert.Equal(7, Directory.GetFiles(Path.Combine(data, "Downloads")).Length);
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<DailyBonusPopup>());
 

@@ -50,7 +50,7 @@ public class AndroidNotificationManager
 public static class AndroidSocialGate
 {
     public static void StartShareIntent(string caption, string message, Texture2D texture, string packageNamePattern) =>
-        Debug.Log($"[Share] to '{packageNamePattern}': {message}" + (texture != null ? " with image " + texture.name : ""));
+        Debug.Log($"[Share] to '{packageNamePattern}': {message}" + (texture != null ? $" with image {texture.width}x{texture.height}" : ""));
 }
 
 public static class AndroidNativeUtility

@@ -170,6 +170,7 @@ namespace UnityEngine
         internal static void Contact(GameObject a, GameObject b, string phase)
         {
             var (ca, cb) = (a.GetComponent<Collider2D>(), b.GetComponent<Collider2D>());
+            if ((ca != null && !ca.enabled) || (cb != null && !cb.enabled)) return;
             var trigger = (ca != null && ca.isTrigger) || (cb != null && cb.isTrigger);
             SendContact(a, b, cb, trigger, phase);
             SendContact(b, a, ca, trigger, phase);
