@@ -177,6 +177,10 @@ public class StagePlayTests : GameTest
         Assert.Equal(-2, Ball.velocity.x, 3);
         Touch("FixedBar(Clone)");
         Assert.Equal("sound: SEs/metal", output.Last());
+        EngineHost.Separate(Find("Sphere"), Find("Conveyer(Clone)"));
+        EngineHost.Run(1);
+        Touch("Conveyer(Clone)");
+        Assert.Equal("sound: SEs/ball", output.Last());
         var bar = Find("DisappearBar(Clone)");
         Touch("DisappearBar(Clone)", 1);
         Assert.False(bar.activeSelf);

@@ -169,12 +169,15 @@ namespace UnityEngine
 
         internal static void Contact(GameObject a, GameObject b, string phase)
         {
-            var (ca, cb) = (a.GetComponent<Collider2D>(), b.GetComponent<Collider2D>());
+            var (ca, cb) = (ColliderOf(a), ColliderOf(b));
             if ((ca != null && !ca.enabled) || (cb != null && !cb.enabled)) return;
             var trigger = (ca != null && ca.isTrigger) || (cb != null && cb.isTrigger);
             SendContact(a, b, cb, trigger, phase);
             SendContact(b, a, ca, trigger, phase);
         }
+
+        // A Rigidbody2D's object answers for the collider on its children (Unity's compound body).
+        static Collider2D ColliderOf(GameObject g) => g.GetComponent<Collider2D>() ?? (g.GetComponent<Rigidbody2D>() != null ? g.GetComponentInChildren<Collider2D>() : null);
 
         static void SendContact(GameObject self, GameObject other, Collider2D otherCollider, bool trigger, string phase)
         {

@@ -28,7 +28,7 @@ namespace UnityEngine
 
         public static void Reset(string dataPath)
         {
-            foreach (var g in Engine.objects) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
+            foreach (var g in Engine.objects.Where(g => g.transform.parent == null).ToArray()) Engine.DestroyNow(g);
             Engine.objects.Clear(); Engine.destroys.Clear(); Engine.coroutines.Clear(); Engine.invokes.Clear(); Engine.contacts.Clear();
             lock (Engine.posted) Engine.posted.Clear();
             dialogs.Clear();
@@ -127,23 +127,33 @@ namespace UnityEngine
             return g.GetComponents<IPointerClickHandler>().Any(h => !(h is Behaviour x) || x.enabled);
         }
 
-        // The active screens and popups (the outermost instantiated prefab, else the root), their texts and tappable names.
+        // The active screens and popups (the outermost instantiated prefab, else the root), their texts and tappable names;
+        // the physics bodies (a collider or rigidbody not inside another body) at their screen pixels and angle.
         public static string Describe()
         {
             var sb = new StringBuilder($"scene {SceneName}, time {Time.time:F1}s\n");
+            var cam = Camera.main;
             foreach (var d in dialogs) sb.Append($"dialog \"{d.title}\": {d.message} [{string.Join("] [", d.buttons)}]\n");
             string group = null;
             var shown = new HashSet<Text>();
             foreach (var g in Engine.objects.Where(g => g.transform.parent == null && g.activeInHierarchy).SelectMany(Engine.Subtree).Where(g => g.activeInHierarchy))
             {
-                var button = g.GetComponent<Button>() is Button b && b.enabled || IsTappable(g);
+                var button = g.GetComponent<Button>() is Button b && (b.enabled || g.GetComponent<Graphic>() is Graphic i && i.enabled) || IsTappable(g);
                 var text = button ? g.GetComponentsInChildren<Text>().FirstOrDefault(Shows) : g.GetComponent<Text>();
-                if (!button && (text == null || !Shows(text) || shown.Contains(text))) continue;
+                var body = cam != null && !(g.transform is RectTransform) && (g.GetComponent<Collider2D>() != null || g.GetComponent<Rigidbody2D>() != null)
+                    && g.transform.parent?.GetComponentInParent<Rigidbody2D>() == null;
+                if (!button && !body && (text == null || !Shows(text) || shown.Contains(text))) continue;
                 if (text != null) shown.Add(text);
                 Transform top = null, t = g.transform;
                 for (; t.parent != null; t = t.parent) if (t.name.EndsWith("(Clone)")) top = t;
                 var path = (top ?? t).name.Replace("(Clone)", "");
                 if (path != group) sb.Append(group = path).Append(":\n");
+                if (body)
+                {
+                    var p = (g.transform.position - cam.ScreenToWorldPoint(Vector3.zero)) * (Screen.height / (2 * cam.orthographicSize));
+                    sb.Append($"  {g.name} at {p.x:F0} {p.y:F0}, angle {g.transform.eulerAngles.z:F0}\n");
+                    continue;
+                }
                 var label = text == null ? "" : $"\"{text.text.Replace("\n", " ")}\"";
                 sb.Append(button ? $"  [{g.name}]{(IsTappable(g) ? "" : " (off)")} {label}".TrimEnd() : "  " + label).Append('\n');
             }
