@@ -6,23 +6,12 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 // Playing a stage (issue 6): failure, retry and exit, pause, support items, gimmicks, screenshot, help, the stage test scene.
-public class StagePlayTests : GameTest
+public class StagePlayTests : StageTest
 {
-    static GUIController Gui => GUIController.Instance;
-    static GameObject Find(string name) => GameObject.Find(name);
-    static string Balls => Find("numberOfBallText").GetComponent<Text>().text;
-    static int Coins => UserCoinData.Instance.NumberOfCoin.Value;
     static int Lives => LifeData.Instance.NumberOfLife.Value;
     static Rigidbody2D Ball => Find("Sphere").GetComponent<Rigidbody2D>();
     static void Touch(string name, float seconds = 0.1f) { EngineHost.Contact(Find("Sphere"), Find(name)); EngineHost.Run(seconds); }
     static void Key() { EngineHost.Key(KeyCode.Escape); EngineHost.Run(1); }
-
-    void Enter(string stageId = "Pack1-01", string asset = "BlankStage")
-    {
-        StartToWorldSelect();
-        ScreenManager.GotoStageScreen(stageId, "Pack1", asset, "");
-        EngineHost.Run(1);
-    }
 
     static void Fail()
     {

@@ -4,21 +4,26 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Playing a stage (issue 5): enter, items, play and stop, goal and clear, the clear screen.
-public class StageTests : GameTest
+/// <summary>Base of the stage tests: the stage screen entered as the start dialog does, and its displays.</summary>
+public abstract class StageTest : GameTest
 {
-    static GUIController Gui => GUIController.Instance;
-    static GameObject Find(string name) => GameObject.Find(name);
-    static string Balls => Find("numberOfBallText").GetComponent<Text>().text;
-    static int Coins => UserCoinData.Instance.NumberOfCoin.Value;
-    static bool Shows(string text) => EngineHost.Describe().Contains(text);
+    protected static GUIController Gui => GUIController.Instance;
+    protected static GameObject Find(string name) => GameObject.Find(name);
+    protected static string Balls => Find("numberOfBallText").GetComponent<Text>().text;
+    protected static int Coins => UserCoinData.Instance.NumberOfCoin.Value;
 
-    void Enter(string stageId = "Pack1-01", string asset = "BlankStage")
+    protected void Enter(string stageId = "Pack1-01", string asset = "BlankStage")
     {
         StartToWorldSelect();
         ScreenManager.GotoStageScreen(stageId, "Pack1", asset, "");
         EngineHost.Run(1);
     }
+}
+
+// Playing a stage (issue 5): enter, items, play and stop, goal and clear, the clear screen.
+public class StageTests : StageTest
+{
+    static bool Shows(string text) => EngineHost.Describe().Contains(text);
 
     // A finger from one world point to another (1 unit = 54 px from the screen centre).
     static void Drag(float x, float y, float toX, float toY)
