@@ -34,9 +34,6 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             return null;
         }
-
-        internal static void Send(Component c, string name) => Call(c, name);
-        internal static void Send(Component c, string name, object arg) => Call(c, name, arg);
     }
 
     internal static class Engine
@@ -53,13 +50,13 @@ namespace UnityEngine
         internal static IEnumerable<GameObject> Subtree(GameObject g) =>
             new[] { g }.Concat(g.transform.children.ToArray().SelectMany(c => Subtree(c.go)));
 
-        static MonoBehaviour[] Behaviours() => objects.ToArray().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray();
+        internal static MonoBehaviour[] Behaviours() => objects.ToArray().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray();
 
         internal static void Wake(Component c)
         {
             if (!(c is MonoBehaviour mb) || mb.destroyed || !mb.go.activeInHierarchy) return;
-            if (!mb.awoken) { mb.awoken = true; Messages.Send(mb, "Awake"); }
-            if (mb.enabled && !mb.enableFired && !mb.destroyed && mb.go.activeInHierarchy) { mb.enableFired = true; Messages.Send(mb, "OnEnable"); }
+            if (!mb.awoken) { mb.awoken = true; Messages.Call(mb, "Awake"); }
+            if (mb.enabled && !mb.enableFired && !mb.destroyed && mb.go.activeInHierarchy) { mb.enableFired = true; Messages.Call(mb, "OnEnable"); }
         }
 
         internal static void Activate(GameObject g)
@@ -77,14 +74,14 @@ namespace UnityEngine
         static void Disable(MonoBehaviour mb)
         {
             StopCoroutines(mb, c => true);
-            if (mb.enableFired) { mb.enableFired = false; Messages.Send(mb, "OnDisable"); }
+            if (mb.enableFired) { mb.enableFired = false; Messages.Call(mb, "OnDisable"); }
         }
 
         internal static void EnabledChanged(Behaviour b)
         {
             if (!(b is MonoBehaviour mb) || !b.go.activeInHierarchy) return;
             if (b.enabled) Wake(mb);
-            else if (mb.enableFired) { mb.enableFired = false; Messages.Send(mb, "OnDisable"); }
+            else if (mb.enableFired) { mb.enableFired = false; Messages.Call(mb, "OnDisable"); }
         }
 
         internal static void DestroyNow(Object o)
@@ -94,13 +91,13 @@ namespace UnityEngine
             {
                 if (g.activeInHierarchy) Deactivate(g);
                 var all = Subtree(g).ToArray();
-                foreach (var x in all) foreach (var mb in x.components.OfType<MonoBehaviour>().ToArray()) if (mb.awoken) Messages.Send(mb, "OnDestroy");
+                foreach (var x in all) foreach (var mb in x.components.OfType<MonoBehaviour>().ToArray()) if (mb.awoken) Messages.Call(mb, "OnDestroy");
                 g.transform.parentT?.children.Remove(g.transform);
                 foreach (var x in all) { x.destroyed = true; objects.Remove(x); foreach (var c in x.components) c.destroyed = true; }
             }
             else if (o is Component c && !(c is Transform))
             {
-                if (c is MonoBehaviour mb) { Disable(mb); if (mb.awoken) Messages.Send(mb, "OnDestroy"); }
+                if (c is MonoBehaviour mb) { Disable(mb); if (mb.awoken) Messages.Call(mb, "OnDestroy"); }
                 c.go.components.Remove(c);
                 c.destroyed = true;
             }
@@ -115,7 +112,7 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the the game object '{owner.name}' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            var co = new Coroutine { owner = owner, methodName = methodName };
             co.stack.Push(routine);
             coroutines.Add(co);
             Advance(co);
@@ -193,7 +190,7 @@ namespace UnityEngine
                 };
             }
             var name = (trigger ? "OnTrigger" : "OnCollision") + phase + "2D";
-            foreach (var mb in self.components.OfType<MonoBehaviour>().ToArray()) Messages.Send(mb, name, arg);
+            foreach (var mb in self.components.OfType<MonoBehaviour>().ToArray()) Messages.Call(mb, name, arg);
         }
 
         internal static void Step()
@@ -217,7 +214,7 @@ namespace UnityEngine
             Call("Update");
             RunCoroutines(false);
             foreach (var i in invokes.ToArray())
-                if (Time.time >= i.at - 1e-5f) { invokes.Remove(i); if (!i.mb.destroyed) Messages.Send(i.mb, i.method); }
+                if (Time.time >= i.at - 1e-5f) { invokes.Remove(i); if (!i.mb.destroyed) Messages.Call(i.mb, i.method); }
             Call("LateUpdate");
             Call("OnGUI");
             RunCoroutines(true);
@@ -234,7 +231,7 @@ namespace UnityEngine
         static void Call(string message)
         {
             foreach (var mb in Behaviours())
-                if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Messages.Send(mb, message);
+                if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Messages.Call(mb, message);
         }
     }
 }

@@ -73,7 +73,7 @@ namespace UnityEngine
 
         public static void Pause(bool paused)
         {
-            foreach (var mb in AllBehaviours()) Messages.Send(mb, "OnApplicationPause", paused);
+            foreach (var mb in Awoken()) Messages.Call(mb, "OnApplicationPause", paused);
         }
 
         public static void Quit()
@@ -81,12 +81,11 @@ namespace UnityEngine
             QuitRequested = true;
             if (quitSent) return;
             quitSent = true;
-            foreach (var mb in AllBehaviours()) Messages.Send(mb, "OnApplicationQuit");
+            foreach (var mb in Awoken()) Messages.Call(mb, "OnApplicationQuit");
             PlayerPrefs.Save();
         }
 
-        static MonoBehaviour[] AllBehaviours() =>
-            Engine.objects.ToArray().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(m => m.awoken && !m.destroyed).ToArray();
+        static IEnumerable<MonoBehaviour> Awoken() => Engine.Behaviours().Where(m => m.awoken && !m.destroyed);
 
         public static void ShowDialog(string title, string message, string[] buttons, Action<int> onAnswer)
         {

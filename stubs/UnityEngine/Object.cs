@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         static int lastId;
         internal readonly int id = ++lastId;
-        internal bool destroyed, dontDestroy;
+        internal bool destroyed;
         string ownName = "";
 
         public string name
@@ -29,7 +29,8 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Destroy(obj, 0);
         public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.destroys.Add((obj, Time.time + t)); }
-        public static void DontDestroyOnLoad(Object obj) { if (!IsNull(obj)) obj.dontDestroy = true; }
+        // Nothing loads another scene here, so there is nothing to keep alive through one.
+        public static void DontDestroyOnLoad(Object obj) { }
 
         public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, null, null);
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, null, null);
@@ -92,7 +93,7 @@ namespace UnityEngine
             var c = (Component)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             c.go = this;
             components.Add(c);
-            type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(c, null);
+            type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(c, null);
             return c;
         }
 
@@ -110,7 +111,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value)
         {
-            foreach (var c in components.OfType<MonoBehaviour>().ToArray()) Messages.Send(c, methodName, value);
+            foreach (var c in components.OfType<MonoBehaviour>().ToArray()) Messages.Call(c, methodName, value);
         }
 
         public static GameObject Find(string name)

@@ -57,7 +57,6 @@ namespace UnityEngine
         };
 
         internal static bool IsArt(Type t) => t == typeof(Sprite) || typeof(Texture).IsAssignableFrom(t) || t == typeof(AudioClip) || t == typeof(Shader) || t == typeof(Material);
-        static bool IsEngine(Type t) => t.Namespace != null && t.Namespace.StartsWith("UnityEngine");
 
         internal static Object Placeholder(Type type, string name)
         {
@@ -151,7 +150,7 @@ namespace UnityEngine
             if (t.IsEnum) return v.ValueKind == JsonValueKind.String ? Enum.Parse(t, v.GetString(), true) : Enum.ToObject(t, v.GetInt64());
             if (t == typeof(bool)) return v.GetBoolean();
             if (t.IsPrimitive) return System.Convert.ChangeType(v.GetDouble(), t);
-            if (t.IsValueType && IsEngine(t))
+            if (t.IsValueType && Cloner.IsEngine(t))
             {
                 var f = v.EnumerateArray().Select(x => x.GetSingle()).ToArray();
                 float At(int i, float d) => i < f.Length ? f[i] : d;
@@ -195,7 +194,7 @@ namespace UnityEngine
         // the placeholders for a game script's references that the description leaves out.
         static void Defaults(object target, JsonElement given, Transform owner)
         {
-            if (IsEngine(target.GetType())) return;
+            if (Cloner.IsEngine(target.GetType())) return;
             foreach (var f in Cloner.SerializedFields(target.GetType()))
             {
                 if (f.GetValue(target) != null || given.TryGetProperty(f.Name, out _) ||

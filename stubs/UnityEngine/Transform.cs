@@ -33,10 +33,11 @@ namespace UnityEngine
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         public Vector3 InverseTransformPoint(Vector3 p)
         {
-            var v = Quaternion.Inverse(rotation) * (p - position);
-            var s = lossyScale;
-            return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
+            return Divide(Quaternion.Inverse(rotation) * (p - position), lossyScale);
         }
+
+        // Component by component; a zero scale gives 0.
+        internal static Vector3 Divide(Vector3 v, Vector3 s) => new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
         public void SetParent(Transform p) => SetParent(p, true);
@@ -51,8 +52,7 @@ namespace UnityEngine
             if (worldPositionStays)
             {
                 position = pos; rotation = rot;
-                var ps = p == null ? Vector3.one : p.lossyScale;
-                localScale = new Vector3(ps.x == 0 ? 0 : scale.x / ps.x, ps.y == 0 ? 0 : scale.y / ps.y, ps.z == 0 ? 0 : scale.z / ps.z);
+                localScale = Divide(scale, p == null ? Vector3.one : p.lossyScale);
             }
             if (wasActive != go.activeInHierarchy) { if (wasActive) Engine.Deactivate(go); else Engine.Activate(go); }
         }

@@ -166,13 +166,11 @@ namespace UnityEngine.UI
             {
                 var rt = g.rectTransform;
                 Vector2 centre = canvas.InverseTransformPoint(rt.position);
-                Vector2 size = Vector3.Scale(rt.sizeDelta, Vector3.Scale(rt.lossyScale, Inverse(canvas.lossyScale)));
+                Vector2 size = Vector3.Scale(rt.sizeDelta, Transform.Divide(rt.lossyScale, canvas.lossyScale));
                 var p = eventData.position - new Vector2(Screen.width / 2f, Screen.height / 2f);
                 if (Mathf.Abs(p.x - centre.x) < size.x / 2 && Mathf.Abs(p.y - centre.y) < size.y / 2)
                     resultAppendList.Add(new RaycastResult { gameObject = g.gameObject });
             }
         }
-
-        static Vector3 Inverse(Vector3 s) => new Vector3(s.x == 0 ? 0 : 1 / s.x, s.y == 0 ? 0 : 1 / s.y, s.z == 0 ? 0 : 1 / s.z);
     }
 }
