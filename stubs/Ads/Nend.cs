@@ -27,12 +27,7 @@ namespace NendUnityPlugin.AD
         public void Show(string spotId)
         {
             Debug.Log("[nend] show interstitial " + spotId);
-            // A handler of a component that EngineHost.Reset dropped without OnDisable is skipped.
-            EngineHost.Post(() =>
-            {
-                foreach (EventHandler<NendAdInterstitialShowEventArgs> h in AdShown?.GetInvocationList() ?? Array.Empty<Delegate>())
-                    if (!(h.Target is UnityEngine.Object o) || o) h(this, new NendAdInterstitialShowEventArgs());
-            });
+            EngineHost.Post(() => AdShown?.Invoke(this, new NendAdInterstitialShowEventArgs()));
         }
     }
 
