@@ -25,17 +25,19 @@ public class Goal : MonoBehaviour, IGoal
 
     void OnCollisionEnter2D(Collision2D collision)
     {
-        if (!collision.gameObject.CompareTag("Sphere")) return;
-        var reported = collisionReported;
-        collisionReported = true;
-        collisionEnter.OnNext(reported);
+        Report(collision.gameObject, collisionEnter, ref collisionReported);
     }
 
     void OnTriggerEnter2D(Collider2D collider)
     {
-        if (!collider.gameObject.CompareTag("Sphere")) return;
-        var reported = triggerReported;
-        triggerReported = true;
-        triggerEnter.OnNext(reported);
+        Report(collider.gameObject, triggerEnter, ref triggerReported);
+    }
+
+    private static void Report(GameObject ball, Subject<bool> subject, ref bool reported)
+    {
+        if (!ball.CompareTag("Sphere")) return;
+        var before = reported;
+        reported = true;
+        subject.OnNext(before);
     }
 }
