@@ -7,7 +7,6 @@ using Xunit;
 public class CollectionTests : GameTest
 {
     static UserCoinData User => UserCoinData.Instance;
-    static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
     static CollectionUISlot Slot(int i) => Find<CollectionUI>().slots[i];
 
     void OpenCollection(params int[] unlocked)

@@ -44,4 +44,14 @@ public abstract class GameTest : IDisposable
     }
 
     protected static string Screen => ScreenManager.Instance.stateManager.current.name;
+    protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+    protected static int Coins => UserCoinData.Instance.NumberOfCoin.Value;
+    protected static int Lives => LifeData.Instance.NumberOfLife.Value;
+
+    /// <summary>The back key, then a second of frames.</summary>
+    protected static void Back()
+    {
+        EngineHost.Key(KeyCode.Escape);
+        EngineHost.Run(1);
+    }
 }

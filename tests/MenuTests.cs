@@ -8,9 +8,7 @@ using Object = UnityEngine.Object;
 /// <summary>The menus (issue 4): world and extra world, stage list, start dialog, lives, bonuses, settings, sound, back.</summary>
 public class MenuTests : GameTest
 {
-    static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
     static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
-    static void Back() { EngineHost.Key(KeyCode.Escape); EngineHost.Run(1); }
 
     [Fact]
     public void WorldSelectPagesOpensPacksAndQuitsOnBack()

@@ -8,9 +8,6 @@ using Xunit;
 public class ShopTests : GameTest
 {
     static AndroidInAppPurchaseManager Billing => AndroidInAppPurchaseManager.Client;
-    static int Coins => UserCoinData.Instance.NumberOfCoin.Value;
-    static int Lives => LifeData.Instance.NumberOfLife.Value;
-    static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
     static string Texts<T>() where T : Component => string.Join("|", Find<T>().GetComponentsInChildren<Text>().Select(t => t.text));
 
     void BuyFiveLivesWith(int coins)

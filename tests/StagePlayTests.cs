@@ -8,10 +8,8 @@ using Object = UnityEngine.Object;
 // Playing a stage (issue 6): failure, retry and exit, pause, support items, gimmicks, screenshot, help, the stage test scene.
 public class StagePlayTests : StageTest
 {
-    static int Lives => LifeData.Instance.NumberOfLife.Value;
     static Rigidbody2D Ball => Find("Sphere").GetComponent<Rigidbody2D>();
     static void Touch(string name, float seconds = 0.1f) { EngineHost.Contact(Find("Sphere"), Find(name)); EngineHost.Run(seconds); }
-    static void Key() { EngineHost.Key(KeyCode.Escape); EngineHost.Run(1); }
 
     static void Fail()
     {
@@ -42,12 +40,7 @@ public class StagePlayTests : StageTest
         Fail();
         Tap("videoButton");
         Fail();
-        while (LifeData.Instance.HaveMoreThanZeroLife()) LifeData.Instance.ConsumeOneLife();
-        Tap("retryButton");
-        Assert.NotNull(Object.FindObjectOfType<LifeShortagePopup>());
-        Tap("closeButton");
-        Tap("exitButton");
-        Assert.Equal("SelectStage", Screen);
+        RetryWithNoLifeOpensLifeShortageAndExitLeaves();
     }
 
     [Fact]
@@ -87,9 +80,9 @@ public class StagePlayTests : StageTest
         Assert.Equal(shown, output.Last());
         Tap("closeButton");
         Assert.False(panel.gameObject.activeSelf);
-        Key();
+        Back();
         Assert.True(panel.gameObject.activeSelf);
-        Key();
+        Back();
         Assert.False(panel.gameObject.activeSelf);
         Tap("pauseButton");
         Tap("exitButton");
@@ -201,7 +194,7 @@ public class StagePlayTests : StageTest
         Assert.Null(Object.FindObjectOfType<HelpPopup>());
         Tap("helpButton");
         Assert.NotNull(Object.FindObjectOfType<HelpPopup>());
-        Key();
+        Back();
         Assert.Null(Object.FindObjectOfType<HelpPopup>());
     }
 

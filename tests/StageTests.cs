@@ -10,13 +10,23 @@ public abstract class StageTest : GameTest
     protected static GUIController Gui => GUIController.Instance;
     protected static GameObject Find(string name) => GameObject.Find(name);
     protected static string Balls => Find("numberOfBallText").GetComponent<Text>().text;
-    protected static int Coins => UserCoinData.Instance.NumberOfCoin.Value;
 
     protected void Enter(string stageId = "Pack1-01", string asset = "BlankStage")
     {
         StartToWorldSelect();
         ScreenManager.GotoStageScreen(stageId, "Pack1", asset, "");
         EngineHost.Run(1);
+    }
+
+    /// <summary>With every life spent, retry opens LifeShortagePopup; closed, exit goes back to the stage list.</summary>
+    protected static void RetryWithNoLifeOpensLifeShortageAndExitLeaves()
+    {
+        while (LifeData.Instance.HaveMoreThanZeroLife()) LifeData.Instance.ConsumeOneLife();
+        Tap("retryButton");
+        Assert.NotNull(Find<LifeShortagePopup>());
+        Tap("closeButton");
+        Tap("exitButton");
+        Assert.Equal("SelectStage", Screen);
     }
 }
 
@@ -191,12 +201,7 @@ public class StageTests : StageTest
         Tap("nextButton");
         Assert.True(Shows("パック1 - 2"));
         Tap("closeButton");
-        while (LifeData.Instance.HaveMoreThanZeroLife()) LifeData.Instance.ConsumeOneLife();
-        Tap("retryButton");
-        Assert.NotNull(Object.FindObjectOfType<LifeShortagePopup>());
-        Tap("closeButton");
-        Tap("exitButton");
-        Assert.Equal("SelectStage", Screen);
+        RetryWithNoLifeOpensLifeShortageAndExitLeaves();
     }
 
     [Fact]
