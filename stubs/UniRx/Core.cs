@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using RxDisposable = System.Reactive.Disposables.Disposable;
 using RxSubjects = System.Reactive.Subjects;
 
-// A namespace reaches the game only if it holds a type, so UniRx.Toolkit gets an internal one.
-namespace UniRx.Toolkit { static class NamespaceMarker { } }
-
 namespace UniRx
 {
     public readonly struct Unit
