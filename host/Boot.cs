@@ -20,7 +20,6 @@ public static class Boot
         }
         EngineHost.SceneName = "StageUnitTest";
         StageUnitTest.StageId = stageId;
-        PlayerPrefs.Save();
         var screen = Object.Instantiate(Resources.Load<GameObject>("Screens/Stage"));
         new GameObject("StageUnitTest").AddComponent<StageUnitTest>().stageScreen = screen.GetComponent<StageScreen>();
         return boot;

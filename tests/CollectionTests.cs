@@ -105,6 +105,18 @@ public class CollectionTests : GameTest
     }
 
     [Fact]
+    public void ATapWhileTheGachaPlaysIsIgnored()
+    {
+        StartToWorldSelect();
+        User.NumberOfCoin.Value = 200;
+        Tap("CollectionButton");
+        Tap("gachaButton");
+        Tap("handleSoysauceButton", 0.1f);
+        Tap("handleSoysauceButton", 4);
+        Assert.Equal(100, Coins);
+    }
+
+    [Fact]
     public void LastGachaItemCongratulatesAndGreysBothHandles()
     {
         OpenCollection(0, 1, 2);

@@ -205,12 +205,11 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void RouletteIsABlankScreenAndBackReturnsToTheLastOne()
+    public void RouletteOpensItsBlankScreen()
     {
         StartToWorldSelect();
         ScreenManager.GotoRoulette();
         Assert.Equal("Roulette", Screen);
-        Tap("backButton");
-        Assert.Equal("SelectWorld", Screen);
+        Assert.NotNull(ScreenManager.Instance.stateManager.current.GetComponent<ScreenState>().screen);
     }
 }

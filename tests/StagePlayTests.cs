@@ -163,11 +163,20 @@ public class StagePlayTests : StageTest
         EngineHost.Run(1);
         Touch("Conveyer(Clone)");
         Assert.Equal("sound: SEs/ball", output.Last());
+    }
+
+    [Fact]
+    public void ABrokenBarComesBackOnStopAndPlayIsOn()
+    {
+        Enter("Pack1-13", "GimmickStage");
+        Tap("itemHolder2", 0.1f);
+        Tap("playButton");
         var bar = Find("DisappearBar(Clone)");
         Touch("DisappearBar(Clone)", 1);
         Assert.False(bar.activeSelf);
         Tap("stopButton");
         Assert.True(bar.activeSelf);
+        Assert.True(Gui.playButton.interactable);
     }
 
     [Fact]

@@ -7,13 +7,6 @@ public static class AndroidVersion
 {
     public static int GetVersionCode()
     {
-        // The editor has no installed package; the highest code lets LoginManager's version check
-        // pass there.
-        if (Application.isEditor)
-        {
-            return int.MaxValue;
-        }
-
         using (var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         using (var activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
         using (var packageManager = activity.Call<AndroidJavaObject>("getPackageManager"))

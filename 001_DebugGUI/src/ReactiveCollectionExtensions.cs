@@ -53,6 +53,34 @@ public static class ReactiveCollectionExtensions
             .CombineLatest(boolSelector, xs => xs.Any(x => !x));
     }
 
+    /// <summary>
+    /// True while every element's property is true, following adds and removes; unlike AllTrue the
+    /// properties are re-read as they change.
+    /// </summary>
+    public static IObservable<bool> AllPropertiesTrue<T>(this IReadOnlyReactiveCollection<T> sources, Func<T, IReadOnlyReactiveProperty<bool>> propertySelector)
+    {
+        return Observable.Create<bool>(observer =>
+        {
+            // Each subscription gets its own list, as in CombineLatest.
+            var properties = new List<IReadOnlyReactiveProperty<bool>>();
+            var connection = sources.ForEachReactive(item =>
+            {
+                var property = propertySelector(item);
+                properties.Add(property);
+                // The property gives its value on subscribe and again on each change.
+                var propertyConnection = property.Subscribe(_ => observer.OnNext(properties.All(p => p.Value)));
+                return Disposable.Create(() =>
+                {
+                    propertyConnection.Dispose();
+                    properties.Remove(property);
+                    observer.OnNext(properties.All(p => p.Value));
+                });
+            });
+            observer.OnNext(properties.All(p => p.Value));
+            return connection;
+        }).DistinctUntilChanged();
+    }
+
     public static IObservable<TR> CombineLatest<T, TR>(
             this IReadOnlyReactiveCollection<T> sources,
             Func<T, TR> selector,

@@ -22,6 +22,8 @@ namespace UniRx
     {
         public static readonly IDisposable Empty = RxDisposable.Empty;
 
+        public static IDisposable Create(Action dispose) => RxDisposable.Create(dispose);
+
         public static IDisposable CreateWithState<TState>(TState state, Action<TState> dispose) => RxDisposable.Create(state, dispose);
     }
 

@@ -1,7 +1,7 @@
-// Stand-in for UniRx: the pieces that must sit in the global namespace (hazards H2 and H4).
+// Stand-in for UniRx: the pieces that must sit in the global namespace.
 using System;
 
-/// <summary>Subscribe overloads; global so they win over System.ObservableExtensions in files importing both System and UniRx (H2).</summary>
+/// <summary>Subscribe overloads; global so they win over System.ObservableExtensions in files importing both System and UniRx.</summary>
 public static class UniRxSubscribeExtensions
 {
     public static IDisposable Subscribe<T>(this IObservable<T> source) =>
@@ -17,7 +17,7 @@ public static class UniRxSubscribeExtensions
         System.ObservableExtensions.Subscribe(source, onNext, onError, onCompleted);
 }
 
-/// <summary>Reports synchronously with a public Report, unlike System.Progress (H4).</summary>
+/// <summary>Reports synchronously with a public Report, unlike System.Progress, whose Report is an explicit interface member and posts asynchronously.</summary>
 public class Progress<T> : IProgress<T>
 {
     readonly Action<T> report;

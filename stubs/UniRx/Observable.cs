@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Concurrency;
-using UniRx.Triggers;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -14,7 +13,7 @@ namespace UniRx
 {
     public static class Observable
     {
-        // Factories handed on to Rx.NET; time runs on the frame loop (H8).
+        // Factories handed on to Rx.NET; time runs on the frame loop, as UniRx's main-thread scheduler does, not on the thread pool.
         public static IObservable<T> Create<T>(Func<IObserver<T>, IDisposable> subscribe) => Rx.Create(subscribe);
         public static IObservable<T> Defer<T>(Func<IObservable<T>> factory) => Rx.Defer(factory);
         public static IObservable<T> Return<T>(T value) => Rx.Return(value);
@@ -24,7 +23,7 @@ namespace UniRx
         public static IObservable<long> Timer(TimeSpan dueTime) => Rx.Timer(dueTime, FrameScheduler.Instance);
         public static IObservable<long> Interval(TimeSpan period) => Rx.Interval(period, FrameScheduler.Instance);
 
-        /// <summary>The H6 form: T is Unit, so the call infers without type arguments.</summary>
+        /// <summary>T is Unit, so a call such as CollectionEffectController's infers without type arguments.</summary>
         public static IObservable<Unit> CreateWithState<TState>(TState state, Func<TState, IObserver<Unit>, IDisposable> subscribe) =>
             Rx.Create<Unit>(observer => subscribe(state, observer));
 
@@ -64,6 +63,9 @@ namespace UniRx
         public static IObservable<T> Merge<T>(this IEnumerable<IObservable<T>> sources) => Rx.Merge(sources);
         public static IObservable<T> Switch<T>(this IObservable<IObservable<T>> sources) => Rx.Switch(sources);
         public static IObservable<IList<T>> Zip<T>(this IEnumerable<IObservable<T>> sources) => Rx.Zip(sources);
+        public static IObservable<R> Zip<T1, T2, R>(this IObservable<T1> first, IObservable<T2> second, Func<T1, T2, R> selector) => Rx.Zip(first, second, selector);
+        public static IObservable<R> Zip<T1, T2, T3, R>(this IObservable<T1> first, IObservable<T2> second, IObservable<T3> third, Func<T1, T2, T3, R> selector) =>
+            Rx.Zip(first, second, third, selector);
         public static IObservable<T> Concat<T>(this IEnumerable<IObservable<T>> sources) => Rx.Concat(sources);
         public static IObservable<T> StartWith<T>(this IObservable<T> source, T value) => Rx.StartWith(source, value);
         public static IObservable<T> DistinctUntilChanged<T>(this IObservable<T> source) => Rx.DistinctUntilChanged(source);
@@ -73,7 +75,7 @@ namespace UniRx
         public static IObservable<T> AsObservable<T>(this IObservable<T> source) => Rx.AsObservable(source);
         public static IObservable<T> ToObservable<T>(this IEnumerable<T> source) => Rx.ToObservable(source);
 
-        /// <summary>UniRx's First is not blocking: it is Rx.NET's FirstAsync (H7).</summary>
+        /// <summary>UniRx's First is not blocking: it is Rx.NET's FirstAsync.</summary>
         public static IObservable<T> First<T>(this IObservable<T> source) => Rx.FirstAsync(source);
 
         // UniRx operators Rx.NET lacks.
@@ -208,94 +210,5 @@ namespace UniRx
                 if (hasValue) { onResult?.Invoke(last); }
             }
         }
-
-        // Operators that no library has (see StageItemManager, HitSoundUtility, CollectionUI, BundleDownloadRequest).
-        public static IObservable<bool> SelectTrue<T>(this IObservable<T> source) => Rx.Select(source, _ => true);
-
-        public static IObservable<bool> SelectFalse<T>(this IObservable<T> source) => Rx.Select(source, _ => false);
-
-        public static IObservable<bool> Not(this IObservable<bool> source) => Rx.Select(source, x => !x);
-
-        public static IObservable<Tuple<T1, T2>> ZipIntoTuple<T1, T2>(this IObservable<T1> first, IObservable<T2> second) =>
-            Rx.Zip(first, second, Tuple.Create);
-
-        public static IObservable<Tuple<T1, T2, T3>> ZipIntoTuple<T1, T2, T3>(this IObservable<T1> first, IObservable<T2> second, IObservable<T3> third) =>
-            Rx.Zip(first, second, third, Tuple.Create);
-
-        /// <summary>Exhaust: while an inner sequence runs, new ones are ignored.</summary>
-        public static IObservable<T> SwitchFirst<T>(this IObservable<IObservable<T>> sources) =>
-            Rx.Create<T>(observer =>
-            {
-                var inner = new System.Reactive.Disposables.SerialDisposable();
-                bool running = false, outerDone = false;
-                var outer = sources.Subscribe(source =>
-                {
-                    if (running) { return; }
-                    running = true;
-                    inner.Disposable = source.Subscribe(observer.OnNext, observer.OnError, () =>
-                    {
-                        running = false;
-                        if (outerDone) { observer.OnCompleted(); }
-                    });
-                }, observer.OnError, () =>
-                {
-                    outerDone = true;
-                    if (!running) { observer.OnCompleted(); }
-                });
-                return System.Reactive.Disposables.StableCompositeDisposable.Create(outer, inner);
-            });
-
-        /// <summary>
-        /// True while every element's property is true, following Add, Remove, Replace and Reset. An element that is an
-        /// inactive GameObject counts as true, re-read as it is enabled or disabled (StageItemManager: a broken, disabled
-        /// bar must not hold Play off).
-        /// </summary>
-        public static IObservable<bool> AllPropertiesTrue<T>(this IReadOnlyReactiveCollection<T> source, Func<T, IReadOnlyReactiveProperty<bool>> selector) =>
-            Rx.Create<bool>(observer =>
-            {
-                var properties = new Dictionary<T, (IReadOnlyReactiveProperty<bool> property, IDisposable connection)>();
-                var last = (bool?)null;
-                var started = false;
-                void Evaluate()
-                {
-                    if (!started) { return; }
-                    var all = properties.All(p => p.Value.property.Value || p.Key is GameObject go && !go.activeSelf);
-                    if (last == all) { return; }
-                    last = all;
-                    observer.OnNext(all);
-                }
-                void Drop(T item)
-                {
-                    if (!properties.Remove(item, out var p)) { return; }
-                    p.connection.Dispose();
-                    (p.property as IDisposable)?.Dispose();
-                }
-                void Add(T item)
-                {
-                    var property = selector(item);
-                    properties[item] = (property, System.Reactive.Disposables.Disposable.Empty);
-                    var connection = property.Subscribe(_ => Evaluate());
-                    if (item is GameObject go)
-                    {
-                        connection = StableCompositeDisposable.Create(connection, go.OnEnableAsObservable().Merge(go.OnDisableAsObservable()).Subscribe(_ => Evaluate()));
-                    }
-                    properties[item] = (property, connection);
-                }
-                foreach (var item in source) { Add(item); }
-                started = true;
-                Evaluate();
-                var connections = new[]
-                {
-                    source.ObserveAdd().Subscribe(e => { Add(e.Value); Evaluate(); }),
-                    source.ObserveRemove().Subscribe(e => { Drop(e.Value); Evaluate(); }),
-                    source.ObserveReplace().Subscribe(e => { Drop(e.OldValue); Add(e.NewValue); Evaluate(); }),
-                    source.ObserveReset().Subscribe(_ => { foreach (var item in properties.Keys.ToList()) { Drop(item); } Evaluate(); }),
-                };
-                return System.Reactive.Disposables.Disposable.Create(() =>
-                {
-                    foreach (var c in connections) { c.Dispose(); }
-                    foreach (var item in properties.Keys.ToList()) { Drop(item); }
-                });
-            });
     }
 }
