@@ -80,7 +80,7 @@ public class MenuTests : GameTest
         Tap("Pack1");
         Tap("Stage2");
         var dialog = Find<ConfirmStartDialog>();
-        Assert.Equal(new[] { "パック1 - 2", "3", "Pack1-02" }, new[] { dialog.stageTitle.text, dialog.coins.text, dialog.stageCapture.sprite.texture.name });
+        Assert.Equal(new[] { "パック1 - 2", "3", "Pack1-02" }, new[] { dialog.stageTitle.text, dialog.coins.text, dialog.stageCapture.sprite.name });
         Tap("startButton");
         Assert.NotNull(Find<LifeShortagePopup>());
         Assert.Equal((0, "SelectStage"), (lives.Value, Screen));

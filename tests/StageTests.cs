@@ -97,7 +97,10 @@ public class StageTests : StageTest
         Tap("itemHolder2");
         var stretch = Find("ExtendableBar(Clone)").GetComponent<StretchBar>();
         Drag(0, 0, -3, -2);
-        Assert.Equal(0, Vector3.Distance(new Vector3(-3, -2, -2), stretch.transform.position), 3);
+        var end = stretch.transform.position;
+        Assert.Equal(-3, end.x, 3);
+        Assert.Equal(-2, end.y, 3);
+        Assert.Equal(-2, end.z, 3);
         Drag(-1.5f, -2, -0.5f, -2);
         Assert.Equal(4, stretch.body.transform.localScale.x, 3);
     }

@@ -20,10 +20,7 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
-    }
+    public class CircleCollider2D : Collider2D { }
 
     public class BoxCollider2D : Collider2D
     {
@@ -42,7 +39,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
         Material mat;
         bool own;
         public Material sharedMaterial => mat ??= new Material(new Shader { name = "Sprites/Default" });
@@ -91,9 +87,8 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; internal set; }
         public Rect rect { get; internal set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, name = texture?.name ?? "" };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { rect = rect, name = texture?.name ?? "" };
     }
 
     public class AudioClip : Object
@@ -106,13 +101,12 @@ namespace UnityEngine
         float startedAt = float.NegativeInfinity;
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
-        public bool mute { get; set; }
         public bool loop { get; set; }
         public bool isPlaying => clip != null && (loop ? startedAt >= 0 : Time.time < startedAt + clip.length);
         public void Play() { startedAt = Time.time; Sound(clip); }
         public void PlayOneShot(AudioClip clip) => Sound(clip);
         public void Stop() => startedAt = float.NegativeInfinity;
-        void Sound(AudioClip c) { if (c != null && isActiveAndEnabled && !mute && volume > 0 && AudioListener.volume > 0) EngineHost.Print($"sound: {c.name}"); }
+        void Sound(AudioClip c) { if (c != null && isActiveAndEnabled && volume > 0 && AudioListener.volume > 0) EngineHost.Print($"sound: {c.name}"); }
     }
 
     public static class AudioListener

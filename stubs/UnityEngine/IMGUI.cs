@@ -8,8 +8,7 @@ namespace UnityEngine
 
     public class GUIStyle
     {
-        public string name { get; set; }
-        public static implicit operator GUIStyle(string name) => new GUIStyle { name = name };
+        public static implicit operator GUIStyle(string name) => new GUIStyle();
     }
 
     // What the last OnGUI pass laid out (one pass a frame), and the host's tap the next pass reports as a click.

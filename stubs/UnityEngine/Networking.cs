@@ -24,7 +24,6 @@ namespace UnityEngine.Networking
         public bool isError { get; private set; }
         public string error { get; private set; }
         public long responseCode { get; private set; }
-        public bool isDone { get; private set; }
         public DownloadHandler downloadHandler { get; set; } = new DownloadHandler();
 
         public static UnityWebRequest Get(string url) => new UnityWebRequest { url = url };
@@ -35,7 +34,6 @@ namespace UnityEngine.Networking
         public AsyncOperation Send()
         {
             var op = new AsyncOperation();
-            isDone = false;
             var target = Resolve(url);
             if (target.StartsWith("http://") || target.StartsWith("https://")) Fetch(target, op);
             else
@@ -72,7 +70,7 @@ namespace UnityEngine.Networking
             isError = err != null;
             error = err ?? (code >= 400 ? $"HTTP/1.1 {code}" : null);
             responseHeaders = headers;
-            isDone = op.isDone = true;
+            op.isDone = true;
         }
 
         // https://HOST/PATH?QUERY with HOST ending in ".example" goes to $GAME_SERVER/HOST/PATH (query kept for http servers).

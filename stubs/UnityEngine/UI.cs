@@ -83,9 +83,9 @@ namespace UnityEngine.EventSystems
         {
             var collider = g.GetComponent<Collider2D>();
             var renderer = g.GetComponent<Renderer>();
-            if ((collider == null || !collider.enabled) && (renderer == null || !renderer.enabled)) return false;
+            if ((collider == null || !collider.enabled) && renderer == null) return false;
             var local = g.transform.InverseTransformPoint(new Vector3(world.x, world.y, g.transform.position.z));
-            if (collider is CircleCollider2D circle) return ((Vector2)local).magnitude <= circle.radius;
+            if (collider is CircleCollider2D) return ((Vector2)local).magnitude <= 0.5f;
             var half = collider is BoxCollider2D box ? box.size / 2 : new Vector2(0.5f, 0.5f);
             return Mathf.Abs(local.x) <= half.x && Mathf.Abs(local.y) <= half.y;
         }
@@ -104,7 +104,6 @@ namespace UnityEngine.UI
         protected Graphic() { }
         public virtual Color color { get; set; } = Color.white;
         public virtual Material material { get; set; }
-        public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform => transform as RectTransform;
         public virtual void SetMaterialDirty() { }
         public virtual void SetVerticesDirty() { }
@@ -162,7 +161,7 @@ namespace UnityEngine.UI
         public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
             var canvas = transform;
-            foreach (var g in GetComponentsInChildren<Graphic>().Where(x => x.enabled && x.raycastTarget && x.rectTransform != null).Reverse())
+            foreach (var g in GetComponentsInChildren<Graphic>().Where(x => x.enabled && x.rectTransform != null).Reverse())
             {
                 var rt = g.rectTransform;
                 Vector2 centre = canvas.InverseTransformPoint(rt.position);
