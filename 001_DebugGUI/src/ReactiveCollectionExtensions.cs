@@ -63,20 +63,21 @@ public static class ReactiveCollectionExtensions
         {
             // Each subscription gets its own list, as in CombineLatest.
             var properties = new List<IReadOnlyReactiveProperty<bool>>();
+            Action publish = () => observer.OnNext(properties.All(p => p.Value));
             var connection = sources.ForEachReactive(item =>
             {
                 var property = propertySelector(item);
                 properties.Add(property);
                 // The property gives its value on subscribe and again on each change.
-                var propertyConnection = property.Subscribe(_ => observer.OnNext(properties.All(p => p.Value)));
+                var propertyConnection = property.Subscribe(_ => publish());
                 return Disposable.Create(() =>
                 {
                     propertyConnection.Dispose();
                     properties.Remove(property);
-                    observer.OnNext(properties.All(p => p.Value));
+                    publish();
                 });
             });
-            observer.OnNext(properties.All(p => p.Value));
+            publish();
             return connection;
         }).DistinctUntilChanged();
     }
