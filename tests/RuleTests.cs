@@ -167,6 +167,8 @@ public class SaveTests : EngineTest
         coins.GainOneCard();
         coins.UnlockCollectionItem(3);
         coins.MarkRewarededCode("A1");
+        coins.InvitationCode = "C1";
+        coins.InvitationsCount.Value = 2;
         lives.ConsumeOneLife();
         EngineHost.Quit();
         Restart();
@@ -176,6 +178,7 @@ public class SaveTests : EngineTest
         Assert.Equal(11, coins.NumberOfCard.Value);
         Assert.Equal(1, coins.CountUnreadCollectionItems());
         Assert.True(coins.RewardedCodeExists("A1"));
+        Assert.Equal(("C1", 2), (coins.InvitationCode, coins.InvitationsCount.Value));
         Assert.Equal(4, lives.NumberOfLife.Value);
         EngineHost.Step();
         Assert.InRange(lives.RecoveryTimeLeft.Value.TotalMinutes, 14, 15);
@@ -196,5 +199,20 @@ public class SaveTests : EngineTest
         EngineHost.Step();
         Assert.Equal(expected, lives.NumberOfLife.Value);
         Assert.Equal(minutesLeft, Math.Round(lives.RecoveryTimeLeft.Value.TotalMinutes));
+
+        // Filled up, the timer ends: the next life spent starts a full interval.
+        lives.GainLifes(5 - expected);
+        lives.ConsumeOneLife();
+        EngineHost.Step();
+        Assert.Equal(15, Math.Round(lives.RecoveryTimeLeft.Value.TotalMinutes));
+    }
+
+    [Fact]
+    public void APackAddedSinceTheSaveStartsLocked()
+    {
+        ES2.Save(new List<PackData> { PackData.Create("Pack1", true, false) }, "pack_data");
+        var packs = Make<PackDataCollection>("PackDataCollection");
+        Assert.True(packs.IsUnlocked("Pack1"));
+        Assert.False(packs.IsUnlocked("Pack2"));
     }
 }

@@ -111,6 +111,8 @@ public class StagePlayTests : StageTest
         EngineHost.Run(0.1f);
         Assert.True(Gui.supportButton.interactable);
         Assert.False(Find("extraItemHolder"));
+        Gui.supportItemPanel.Show("ExtendableBar", "DisappearBar", "RisingBar");
+        Assert.Equal("消える棒", Gui.supportItemPanel.itemName2.text);
     }
 
     [Fact]
@@ -119,7 +121,9 @@ public class StagePlayTests : StageTest
         Enter("Pack1-13", "GimmickStage");
         Tap("playButton");
         var sphere = Find("Sphere").GetComponent<Sphere>();
-        Touch("Warp", 0.2f);
+        Touch("Warp", 0.05f);
+        Assert.True(sphere.transform.Find("InnerSphere").GetComponent<SpriteRenderer>().color.a < 1);
+        EngineHost.Run(0.15f);
         Assert.Equal(new Vector3(4, 0, 0), sphere.transform.position);
         Assert.Contains("sound: SEs/warp_out", output);
         Touch("PositionChanger");
@@ -140,7 +144,9 @@ public class StagePlayTests : StageTest
         Touch("Switcher");
         Assert.False(Find("Block"));
         Assert.Equal(1, Find("AppearanceBlock").GetComponent<SpriteRenderer>().color.a);
-        Assert.InRange(Find("RotationBlock").transform.eulerAngles.z, 181, 359);
+        Assert.InRange(Find("RotationBlock").transform.eulerAngles.z, 1, 179);
+        EngineHost.Run(1);
+        Assert.Equal(180, Find("RotationBlock").transform.eulerAngles.z, 1);
         Tap("stopButton");
         Assert.True(Find("SphereSwitcher") && Find("StarOfPoint"));
     }
@@ -160,6 +166,9 @@ public class StagePlayTests : StageTest
         Touch("FixedBar(Clone)");
         Assert.Equal("sound: SEs/metal", output.Last());
         EngineHost.Separate(Find("Sphere"), Find("Conveyer(Clone)"));
+        Touch("Conveyer(Clone)");
+        Assert.Equal("SEs/metal", Find("Sphere").GetComponent<AudioSource>().clip.name);
+        EngineHost.Separate(Find("Sphere"), Find("Conveyer(Clone)"));
         EngineHost.Run(1);
         Touch("Conveyer(Clone)");
         Assert.Equal("sound: SEs/ball", output.Last());
@@ -174,9 +183,18 @@ public class StagePlayTests : StageTest
         var bar = Find("DisappearBar(Clone)");
         Touch("DisappearBar(Clone)", 1);
         Assert.False(bar.activeSelf);
+        Assert.True(Gui.playButton.interactable);
         Tap("stopButton");
         Assert.True(bar.activeSelf);
         Assert.True(Gui.playButton.interactable);
+
+        // A stop before the break lands cancels it.
+        EngineHost.Separate(Find("Sphere"), bar);
+        Tap("playButton");
+        Touch("DisappearBar(Clone)");
+        Tap("stopButton");
+        Assert.True(bar.activeSelf);
+        Assert.Equal(0, bar.GetComponent<Rigidbody2D>().gravityScale);
     }
 
     [Fact]

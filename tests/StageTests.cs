@@ -72,10 +72,18 @@ public class StageTests : StageTest
         Assert.Null(Object.FindObjectOfType<LoadingStage>());
         Assert.True(Shows("下のアイテムをタップして置いてみよう！"));
         Tap("touchDetector", 0.5f);
+        Assert.True(Shows("<color=#ffffff00>"));
         Tap("touchDetector");
         Assert.True(Shows("準備ができたらプレイボタンを押してね！"));
         Tap("touchDetector");
         Assert.False(Gui.serifuManager.gameObject.activeSelf);
+
+        // The tutorial again after a retry: one tap still moves on by one line.
+        Gui.OnRetryButtonClicked();
+        EngineHost.Run(5);
+        Tap("startButton", 3);
+        Tap("touchDetector", 0.5f);
+        Assert.True(Shows("<color=#ffffff00>"));
     }
 
     [Fact]

@@ -26,7 +26,7 @@ public class AdMobInterstitial : MonoBehaviour, IInterstitial
         interstitial.LoadAd(request);
 
         // 広告を閉じた時
-        interstitial.OnAdClosed += (sender, e) => { RequestInterstitial(); };
+        interstitial.OnAdClosed += (sender, e) => { interstitial.Destroy(); RequestInterstitial(); };
     }
 
     public void Show()

@@ -59,4 +59,9 @@ public class AdMobRectangleBanner : MonoBehaviour
         // to have run first.
         Hide();
     }
+
+    private void OnDestroy()
+    {
+        bannerView.Destroy();
+    }
 }

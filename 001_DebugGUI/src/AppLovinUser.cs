@@ -34,7 +34,7 @@ public class AppLovinUser : MonoBehaviour
         OnCompleted = OnVideoCompleted;
         OnClosed = OnVideoClosed;
 
-        // Audio is muted here and unmuted only when a reward is approved.
+        // Audio is muted here and unmuted when a reward is approved or the video closes.
         AudioManager.Instance.PlayOrMute(false);
         AppLovin.ShowRewardedInterstitial();
     }
@@ -71,6 +71,7 @@ public class AppLovinUser : MonoBehaviour
             // The next ad is loaded before OnClosed runs, so a callback that checks IsReady sees
             // the new load state.
             AppLovin.LoadRewardedInterstitial();
+            AudioManager.Instance.PlayOrMute(true);
 
             if (OnClosed != null)
             {

@@ -52,14 +52,14 @@ public class CharacterLineText : MonoBehaviour
     {
         finished = false;
         skip = false;
-        text.text = string.Format("<color=#ffffff>{0}</color>", s);
+        text.text = string.Format("<color=#ffffff00>{0}</color>", s);
 
         var wait = new WaitForSeconds(charWaitSeconds);
         for (int i = 0; i < s.Length; i++)
         {
-            // The unshown tail stays in the text, recoloured, so layout and wrapping hold steady
+            // The unshown tail stays in the text, transparent, so layout and wrapping hold steady
             // as characters appear.
-            text.text = string.Format("{0}<color=#ffffff>{1}</color>", s.Substring(0, i), s.Substring(i));
+            text.text = string.Format("{0}<color=#ffffff00>{1}</color>", s.Substring(0, i), s.Substring(i));
             yield return wait;
             // Skip is checked after each wait, so the full line shows on the next tick.
             if (skip)

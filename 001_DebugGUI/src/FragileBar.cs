@@ -22,6 +22,12 @@ public class FragileBar : StageItemBase {
 	Vector3 secondObjectOriginalPosition;
 	Vector3 thirdObjectOriginalPosition;
 
+	/// <summary>
+	/// The pending break and its animation, cancelled by Reset; one break per play.
+	/// </summary>
+	IDisposable breakTimer;
+	Sequence breakSequence;
+
 	public override void OnSelected() {
 		base.OnSelected();
 		SetSortingOrders(100);
@@ -44,11 +50,16 @@ public class FragileBar : StageItemBase {
 	}
 
 	/// <summary>
-	/// SetActive(true) comes first because a broken bar has deactivated itself; Reset then restores
-	/// the physics state and each piece's local position and rotation.
+	/// A pending break is cancelled first. SetActive(true) comes next because a broken bar has
+	/// deactivated itself; Reset then restores the physics state and each piece's local position
+	/// and rotation.
 	/// </summary>
 	public override void Reset() {
 		base.Reset();
+		DisposableHelper.Dispose(ref breakTimer);
+		if (breakSequence != null) {
+			breakSequence.Kill();
+		}
 		gameObject.SetActive(true);
 		collider.isTrigger = true;
 		rigidbody.gravityScale = 0f;
@@ -92,12 +103,15 @@ public class FragileBar : StageItemBase {
 		if (!IsPlaying) {
 			return;
 		}
+		if (breakTimer != null) {
+			return;
+		}
 		// After 0.3 s the bar falls under normal gravity while the pieces rotate out and back (two
 		// yoyo loops of 0.25 s, 0.5 s total) and the bar then deactivates. The timer is tied to
 		// this object, so it is dropped if the object is destroyed first.
-		Observable.Timer(TimeSpan.FromSeconds(0.3f)).Subscribe(_ => {
+		breakTimer = Observable.Timer(TimeSpan.FromSeconds(0.3f)).Subscribe(_ => {
 			rigidbody.gravityScale = 1f;
-			var seq = DOTween.Sequence();
+			var seq = breakSequence = DOTween.Sequence();
 			seq.Append(firstObject.transform.DOLocalRotate(new Vector3(0, 0, 35), 0.25f));
 			seq.Insert(0, secondObject.transform.DOLocalRotate(new Vector3(0, 0, -25), 0.25f));
 			seq.Insert(0, thirdObject.transform.DOLocalRotate(new Vector3(0, 0, 30), 0.25f));

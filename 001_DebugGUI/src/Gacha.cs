@@ -52,10 +52,11 @@ public class Gacha : MonoBehaviour
         IObservable<Unit> onAndroidBack;
         backButtonDisposable = AndroidBackButtonUtil.BeginObserve(this, out onAndroidBack);
 
-        // Take(1) makes close run once, even if the back key and the close button both fire.
+        // Take(1) makes close run once, even if the back key and the close button both fire. The
+        // back key, like the close button, does nothing while a play hides that button.
         Observable.Merge(
             closeButton.DelayOnClickAsObservable(),
-            onAndroidBack
+            onAndroidBack.Where(_ => closeButton.gameObject.activeSelf)
         ).Take(1).SubscribeWithState(this, (_, self) => self.Close()).AddTo(gameObject);
 
         var coinPlayGacha = handleCoinButton
@@ -92,8 +93,8 @@ public class Gacha : MonoBehaviour
         handleCoinButton.gameObject.SetActive(false);
         handleSoysauceButton.gameObject.SetActive(false);
         serifu.SetActive(false);
-        // The item is unlocked here, but payment happens only when the shake finishes, so
-        // destroying the popup mid-animation leaves the item unlocked and unpaid.
+        // The item is unlocked here, but payment happens only when the shake finishes; the popup
+        // cannot be closed in between.
         var unlockedItem = UnlockRandomItem();
 
         Sprite sprite = null;

@@ -20,15 +20,19 @@ public static class HitSoundUtility
     }
 
     /// <summary>
-    /// Same as the other overload, but picks the clip per collision before playing.
+    /// Same as the other overload, but picks the clip per collision when its sound starts, so a
+    /// collision dropped by SwitchFirst leaves the playing clip alone.
     /// </summary>
     public static IDisposable Apply(AudioSource audio, Func<Collision2D, AudioClip> clipSelector)
     {
         return audio.gameObject.OnCollisionEnter2DAsObservable()                               // ObservableCollision2DTrigger.OnCollisionEnter2DAsObservable
             .Select(c => Tuple.Create(c, SpeedToVolume(c)))                                    // IObservable<Tuple<Collision2D, float>>
             .Where(tuple => tuple.Item2 >= 0.3f)                                               // IObservable<Tuple<Collision2D, float>>
-            .Do(tuple => audio.clip = clipSelector(tuple.Item1))                               // IObservable<Tuple<Collision2D, float>>
-            .Select(tuple => PlaySoundAsync(audio, tuple.Item2))                               // IObservable<IObservable<Unit>>
+            .Select(tuple => Observable.Defer(() =>
+            {
+                audio.clip = clipSelector(tuple.Item1);
+                return PlaySoundAsync(audio, tuple.Item2);
+            }))                                                                                // IObservable<IObservable<Unit>>
             .SwitchFirst()                                                                     // IObservable<Unit>
             .Subscribe();
     }

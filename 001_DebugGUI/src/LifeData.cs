@@ -80,8 +80,10 @@ public class LifeData : SingletonMonoBehaviourFast<LifeData>
 
     public void GainLifes(int numberOfGainLife)
     {
-        // Not capped, so lives can exceed MaxLife; Update then stops refilling.
+        // Not capped, so lives can exceed MaxLife; Update then stops refilling and the timer ends.
         NumberOfLife.Value += numberOfGainLife;
+        if (NumberOfLife.Value >= MaxLife.Value)
+            startCountDateTime = null;
     }
 
     public bool HaveMoreThanZeroLife()

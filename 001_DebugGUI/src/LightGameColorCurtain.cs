@@ -40,7 +40,11 @@ public class LightGameColorCurtain : MonoBehaviour {
 				lerpT = (Time.realtimeSinceStartup - startTime) / fadeTime;
 			}
 			SetAlpha(Mathf.Lerp(startAlpha, destAlpha, lerpT));
-			yield return 0;
+			// No wait after the last step: SetAlpha(0) has deactivated the object, which would stop
+			// this coroutine before onFinish.
+			if (lerpT < 1) {
+				yield return 0;
+			}
 		}
 		
 		if (onFinish != null) {
@@ -50,8 +54,7 @@ public class LightGameColorCurtain : MonoBehaviour {
 
 	public void SetAlpha(float alpha)
 	{
-		// At alpha 0 the object is deactivated, which also stops this coroutine, so FadeOut's
-		// onFinish is never called.
+		// At alpha 0 the object is deactivated, which also stops a running fade at its next wait.
 		gameObject.SetActive(alpha > 0);
 
 		var color = GetComponent<Image>().color;

@@ -50,7 +50,10 @@ public class NendInterstitial : MonoBehaviour, IInterstitial
         Debug.Log("Receive Show Event: " + args.ShowResult);
 
         // インタースティシャル広告を見たらコインがもらえる
-        UserCoinData.Instance.GainOneCoin();
+        if (args.ShowResult == NendAdInterstitialShowResult.AdShowSuccess)
+        {
+            UserCoinData.Instance.GainOneCoin();
+        }
     }
 
     public event EventHandler<EventArgs> OnDidClose;

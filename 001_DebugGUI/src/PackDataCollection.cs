@@ -30,9 +30,12 @@ public class PackDataCollection : SingletonMonoBehaviourFast<PackDataCollection>
         // 沒有資料的時候建立一個初始值
         if (ES2.Exists(SAVE_PATH))
         {
-            // The saved list is used as it stands and is not matched against the current pack
-            // metadata.
+            // A pack added to the metadata since the save gets a locked entry.
             PackDatas = ES2.LoadList<PackData>(SAVE_PATH);
+            foreach (var pack_metadata in PackMetadataContainer.Load().packs.Where(m => !PackDatas.Any(v => v.PackId == m.Id)))
+            {
+                PackDatas.Add(PackData.Create(pack_metadata.Id, false, false));
+            }
         }
         else
         {

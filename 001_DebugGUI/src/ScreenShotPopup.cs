@@ -49,6 +49,8 @@ public class ScreenShotPopup : SimpleMessagePopup
     {
         base.OnDestroy();
         SocialManager.Cleanup();
+        // The captured screen is this popup's own texture.
+        Destroy(image.texture);
     }
 
     void PostOnFacebook()

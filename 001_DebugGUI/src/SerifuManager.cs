@@ -18,6 +18,7 @@ public class SerifuManager : MonoBehaviour {
 	private int index = 0;
 	List<SerifuData> serifuDatas;
 	CharacterLineText currentLineText;
+	IDisposable touchDisposable;
 
 	/// <summary>
 	/// 指定のステージのチュートリアルを表示する
@@ -49,8 +50,8 @@ public class SerifuManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Each call adds another tap subscription tied to this object; index restarts at 0, so the
-	/// list must not be empty.
+	/// Each call replaces the tap subscription of the one before; index restarts at 0, so the list
+	/// must not be empty.
 	/// </summary>
 	public void Show(List<SerifuData> serifuDatas, List<Rect> maskRects = null) {
 		this.serifuDatas = serifuDatas;
@@ -58,7 +59,8 @@ public class SerifuManager : MonoBehaviour {
 		gameObject.SetActive(true);
 		index = 0;
 		ShowSerifu(index);
-		touchDetector.onClick.AsObservable().SubscribeWithState(this, (_, self) => {
+		DisposableHelper.Dispose(ref touchDisposable);
+		touchDisposable = touchDetector.onClick.AsObservable().SubscribeWithState(this, (_, self) => {
 			self.OnTouchDetectorClick();
 		}).AddTo(gameObject);
 	}

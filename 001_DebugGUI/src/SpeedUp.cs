@@ -12,9 +12,8 @@ public class SpeedUp : MonoBehaviour
             return;
         }
 
-        // The effect goes to the first object tagged "Sphere", not necessarily the one that
-        // entered.
-        var sphere = GameObject.FindGameObjectWithTag("Sphere").GetComponent<Sphere>();
+        // The effect goes to the object that entered.
+        var sphere = collider.gameObject.GetComponent<Sphere>();
         sphere.GiveSpeedEffect();
 
         // remove speed up object

@@ -38,6 +38,15 @@ public class SupportItemPanel : MonoBehaviour {
 		this.itemString1 = itemString1;
 		this.itemString2 = itemString2;
 		this.itemString3 = itemString3;
+		icon1.sprite = itemHoldersGroup.IconSprite(itemString1);
+		icon1.SetNativeSize();
+		icon2.sprite = itemHoldersGroup.IconSprite(itemString2);
+		icon2.SetNativeSize();
+		icon3.sprite = itemHoldersGroup.IconSprite(itemString3);
+		icon3.SetNativeSize();
+		itemName1.text = ItemName(itemString1);
+		itemName2.text = ItemName(itemString2);
+		itemName3.text = ItemName(itemString3);
 		gameObject.SetActive(true);
 
 		IObservable<Unit> onBackButton;
@@ -62,15 +71,6 @@ public class SupportItemPanel : MonoBehaviour {
 
 	// Use this for initialization
 	void Start() {
-		icon1.sprite = itemHoldersGroup.IconSprite(itemString1);
-		icon1.SetNativeSize();
-		icon2.sprite = itemHoldersGroup.IconSprite(itemString2);
-		icon2.SetNativeSize();
-		icon3.sprite = itemHoldersGroup.IconSprite(itemString3);
-		icon3.SetNativeSize();
-		itemName1.text = ItemName(itemString1);
-		itemName2.text = ItemName(itemString2);
-		itemName3.text = ItemName(itemString3);
 		cost1.text = supportItemCost.ToString();
 		cost2.text = supportItemCost.ToString();
 		cost3.text = supportItemCost.ToString();

@@ -26,7 +26,7 @@ public class SwitchableRotationBlock : MonoBehaviour, ISwitchable {
     }
 
     public void Switch(){
-        gameObject.transform.rotation = Quaternion.Euler(0,0,180);
+        gameObject.transform.rotation = Quaternion.Euler(0,0,0);
         IsSwitched = true;
 
         var sequence = DOTween.Sequence();

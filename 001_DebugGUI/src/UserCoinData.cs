@@ -155,6 +155,8 @@ public class UserCoinData : SingletonMonoBehaviourFast<UserCoinData>
         ES2.Save(collectionReadFlags, SAVE_PATH_COLLECTION_READ_FLAGS);
 
         ES2.Save(NumberOfInvitee, SAVE_PATH_NUMBER_OF_INVITEE);
+        ES2.Save(InvitationCode, SAVE_PATH_INVITATION_CODE);
+        ES2.Save(InvitationsCount.Value, SAVE_PATH_INVITATIONS_COUNT);
         ES2.Save(IsInvitationCompleted, SAVE_PATH_IS_INVITATION_COMPLETED);
         ES2.Save(IsRateUsCompleted, SAVE_PATH_IS_RATEUS_COMPLETED);
         ES2.Save(RewardedCodes, SAVE_PATH_REWARDED_CODES);

@@ -27,7 +27,7 @@ public class Warp : MonoBehaviour {
 
         GameObject player = collider.gameObject;
         var spriteRenderer = player.GetComponent<SpriteRenderer>();
-        var spriteRendererInChildren = player.GetComponent<SpriteRenderer>();
+        var spriteRendererInChildren = player.transform.Find("InnerSphere").GetComponent<SpriteRenderer>();
         var sequence = DOTween.Sequence();
         
         sequence.Append(spriteRendererInChildren.DOColor(Color.clear, 0.1f)).SetEase(Ease.Linear);

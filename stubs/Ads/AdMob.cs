@@ -1,4 +1,4 @@
-// Stand-in for the Google Mobile Ads (AdMob) plugin: banners load, show and hide; interstitials show and report closed.
+// Stand-in for the Google Mobile Ads (AdMob) plugin: banners load, show, hide and are destroyed; interstitials show, report closed and are destroyed.
 using System;
 using UnityEngine;
 
@@ -29,6 +29,7 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request) => Debug.Log("[AdMob] load " + text);
         public void Show() => Debug.Log("[AdMob] show " + text);
         public void Hide() => Debug.Log("[AdMob] hide " + text);
+        public void Destroy() => Debug.Log("[AdMob] destroy " + text);
     }
 
     public class InterstitialAd
@@ -37,6 +38,7 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
         public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
         public void LoadAd(AdRequest request) => Debug.Log("[AdMob] load interstitial " + adUnitId);
+        public void Destroy() => Debug.Log("[AdMob] destroy interstitial " + adUnitId);
 
         public void Show()
         {
