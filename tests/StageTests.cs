@@ -80,7 +80,7 @@ public class StageTests : StageTest
 
         // The tutorial again after a retry: one tap still moves on by one line.
         Gui.OnRetryButtonClicked();
-        EngineHost.Run(5);
+        EngineHost.Run(6.5f);
         Tap("startButton", 3);
         Tap("touchDetector", 0.5f);
         Assert.True(Shows("<color=#ffffff00>"));
