@@ -16,7 +16,7 @@ public class BonusManager : SingletonMonoBehaviourFast<BonusManager>
     /// </summary>
     public bool CheckLoginBonus()
     {
-        var data = SingletonMonoBehaviourFast<LoginBonusData>.Instance;
+        var data = LoginBonusData.Instance;
         var today = DateTime.Now.Date;
         var last = data.LastUpdatedAt;
         if (last.HasValue && last.Value.Date >= today) return false;
@@ -29,12 +29,12 @@ public class BonusManager : SingletonMonoBehaviourFast<BonusManager>
 
         // Soysauce is NumberOfCoin and coins are NumberOfCard, as in Gacha.
         var bonus = LoginBonusSettings.GetConsecutiveBonus(data.ConsecutiveLoginDays);
-        var coinData = SingletonMonoBehaviourFast<UserCoinData>.Instance;
+        var coinData = UserCoinData.Instance;
         coinData.NumberOfCoin.Value += bonus.Soysauces;
         coinData.NumberOfCard.Value += bonus.Coins;
         coinData.Save();
-        SingletonMonoBehaviourFast<LifeData>.Instance.GainLifes(bonus.Lifes);
-        SingletonMonoBehaviourFast<LifeData>.Instance.Save();
+        LifeData.Instance.GainLifes(bonus.Lifes);
+        LifeData.Instance.Save();
         return true;
     }
 }

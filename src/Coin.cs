@@ -28,26 +28,26 @@ public class Coin : MonoBehaviour
 	void Start()
 	{
 		// 取った栄養剤は消しておく
-		if (SingletonMonoBehaviourFast<GUIController>.Instance.IsAlreadyGotOneCard(index))
+		if (GUIController.Instance.IsAlreadyGotOneCard(index))
 		{
 			gameObject.SetActive(false);
 		}
-		SingletonMonoBehaviourFast<GUIController>.Instance.ObservePlayClick()
+		GUIController.Instance.ObservePlayClick()
 			.Subscribe(_ =>
 			{
 				circleCollider.enabled = true;
 			})
 			.AddTo(gameObject);
-		SingletonMonoBehaviourFast<GUIController>.Instance.ObserveStopClick()
+		GUIController.Instance.ObserveStopClick()
 			.Subscribe(_ =>
 			{
 				circleCollider.enabled = false;
 			})
 			.AddTo(gameObject);
-		SingletonMonoBehaviourFast<GUIController>.Instance.ObserveRetryClick()
+		GUIController.Instance.ObserveRetryClick()
 			.Subscribe(_ =>
 			{
-				if (!SingletonMonoBehaviourFast<GUIController>.Instance.IsAlreadyGotOneCard(index))
+				if (!GUIController.Instance.IsAlreadyGotOneCard(index))
 				{
 					gameObject.SetActive(true);
 					circleCollider.enabled = true;
@@ -78,7 +78,7 @@ public class Coin : MonoBehaviour
 		if (other.gameObject.tag != targetTagName) return;
 
 		// Only recorded here; saved when the stage is cleared.
-		SingletonMonoBehaviourFast<GUIController>.Instance.GetOneCard(index);
+		GUIController.Instance.GetOneCard(index);
 		gameObject.SetActive(false);
 
 		AudioManager.Instance.PlayCoinSound();

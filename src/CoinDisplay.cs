@@ -15,8 +15,8 @@ public class CoinDisplay : MonoBehaviour
 	{
 		// With no text assigned nothing subscribes, so the component does nothing.
 		if (numberOfCoin != null) {
-			SingletonMonoBehaviourFast<UserCoinData>.Instance.NumberOfCoin.Subscribe (_ => {
-				numberOfCoin.text = SingletonMonoBehaviourFast<UserCoinData>.Instance.NumberOfCoin.Value.ToString ();
+			UserCoinData.Instance.NumberOfCoin.Subscribe (_ => {
+				numberOfCoin.text = UserCoinData.Instance.NumberOfCoin.Value.ToString ();
 			}).AddTo (this);
 		}
 	}

@@ -26,7 +26,7 @@ public class CollectionButton : MonoBehaviour
                                             .StartWith(Unit.Default)
                                             .Subscribe(_ =>
         {
-            var count = SingletonMonoBehaviourFast<UserCoinData>.Instance.CountUnreadCollectionItems();
+            var count = UserCoinData.Instance.CountUnreadCollectionItems();
             if (count > 0)
             {
                 badge.SetActive(true);

@@ -24,8 +24,8 @@ public class CollectionScreen : MonoBehaviour
 
     void Start()
     {
-        SingletonMonoBehaviourFast<AudioManager>.Instance.PlayCollectionBGM();
-		SingletonMonoBehaviourFast<BannerSwitcher>.Instance.Hide();
+        AudioManager.Instance.PlayCollectionBGM();
+		BannerSwitcher.Instance.Hide();
 
         IObservable<Unit> escape;
         // The returned handle must be disposed in OnDestroy so back-button observation stops with
@@ -60,14 +60,14 @@ public class CollectionScreen : MonoBehaviour
 
         // Singletons may already be destroyed during scene teardown, so each is checked before
         // use.
-        if (SingletonMonoBehaviourFast<AudioManager>.Instance)
+        if (AudioManager.Instance)
         {
-            SingletonMonoBehaviourFast<AudioManager>.Instance.PlayDefault();
+            AudioManager.Instance.PlayDefault();
         }
 
-        if (SingletonMonoBehaviourFast<BannerSwitcher>.Instance)
+        if (BannerSwitcher.Instance)
         {
-            SingletonMonoBehaviourFast<BannerSwitcher>.Instance.Show();
+            BannerSwitcher.Instance.Show();
         }
 
         // Published after audio and banner are restored, so listeners see the normal menu state.

@@ -50,12 +50,12 @@ public class CollectionUI : MonoBehaviour
 
 	private void Start()
 	{
-        var flags = SingletonMonoBehaviourFast<UserCoinData>.Instance.CollectionItemUnlockFlags;
+        var flags = UserCoinData.Instance.CollectionItemUnlockFlags;
 
         // StartWith sets the unlocked count once, then any replaced flag recounts it.
         flags.ObserveReplace().AsUnitObservable().StartWith(Unit.Default).Subscribe(_ =>
         {
-            var flags2 = SingletonMonoBehaviourFast<UserCoinData>.Instance.CollectionItemUnlockFlags;
+            var flags2 = UserCoinData.Instance.CollectionItemUnlockFlags;
 
             numberOfStickers.text = string.Format("{0}/{1}", flags2.Where(v => v).Count(), metadata.items.Length);
         }).AddTo(gameObject);
@@ -129,7 +129,7 @@ public class CollectionUI : MonoBehaviour
             var item = metadata.items[itemIndex];
             // The unlock flag is looked up by the item's own index, not by its place in the
             // metadata list.
-            bool unlocked = SingletonMonoBehaviourFast<UserCoinData>.Instance.CollectionItemUnlockFlags[item.index];
+            bool unlocked = UserCoinData.Instance.CollectionItemUnlockFlags[item.index];
             // A locked item shows its unlock condition; an unlocked one shows an empty string.
             slot.SetSprite(item, item.sprite, unlocked ? string.Empty : item.FormattedUnlockCondition);
             if (unlocked)

@@ -57,7 +57,7 @@ public class CollectionUISlot : MonoBehaviour
         filmImage.sprite = thumbnail;
         filmImage.material = defaultMaterial;
         button.interactable = true;
-        newImage.enabled = !SingletonMonoBehaviourFast<UserCoinData>.Instance.IsCollectionItemRead(metadataItem.index);
+        newImage.enabled = !UserCoinData.Instance.IsCollectionItemRead(metadataItem.index);
         unlockCondition.enabled = true;
     }
 
@@ -103,7 +103,7 @@ public class CollectionUISlot : MonoBehaviour
                            {
                                // Clicking marks the item read and hides the new mark before
                                // listeners hear about it.
-                               SingletonMonoBehaviourFast<UserCoinData>.Instance.MarkCollectionItemAsRead(metadataItem.index);
+                               UserCoinData.Instance.MarkCollectionItemAsRead(metadataItem.index);
                                newImage.enabled = false;
                                if(click != null) click.OnNext(Unit.Default);
                            });

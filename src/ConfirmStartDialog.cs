@@ -59,11 +59,11 @@ public class ConfirmStartDialog : MonoBehaviour {
             Close(() => {
                 // Lives are checked only after the close animation. With none, the life shortage
                 // popup opens and no life is spent.
-                if (!SingletonMonoBehaviourFast<LifeData>.Instance.HaveMoreThanZeroLife()) {
+                if (!LifeData.Instance.HaveMoreThanZeroLife()) {
                     LifeShortagePopup.Create();
                 } else {
                     // One life is spent before moving to the stage screen.
-                    SingletonMonoBehaviourFast<LifeData>.Instance.ConsumeOneLife();
+                    LifeData.Instance.ConsumeOneLife();
                     ScreenManager.GotoStageScreen(stageId, packId, assetName, description, false);
                 }
             });

@@ -28,13 +28,13 @@ public class DailyBonusPopup : MonoBehaviour {
     }
 
     void OnDestroy() {
-        if (SingletonMonoBehaviourFast<BannerSwitcher>.Instance) {
-            SingletonMonoBehaviourFast<BannerSwitcher>.Instance.Show();
+        if (BannerSwitcher.Instance) {
+            BannerSwitcher.Instance.Show();
         }
     }
 
     void Start() {
-        var continuingDays = SingletonMonoBehaviourFast<LoginBonusData>.Instance.ConsecutiveLoginDays;
+        var continuingDays = LoginBonusData.Instance.ConsecutiveLoginDays;
 
         // ConsecutiveLoginDays must not exceed stamps.Count or rewardSprites.Length. Each reached
         // day shows its balloon, without silhouette or bonus.
@@ -60,7 +60,7 @@ public class DailyBonusPopup : MonoBehaviour {
                      .Subscribe(_ => Destroy(gameObject))
                      .AddTo(gameObject);
         // The banner stays hidden until OnDestroy shows it again.
-        SingletonMonoBehaviourFast<BannerSwitcher>.Instance.Hide();
+        BannerSwitcher.Instance.Hide();
     }
 
     IObservable<Unit> ShowRewardOverlayAsync(Sprite rewardSprite) {

@@ -22,14 +22,14 @@ public class FailurePanel : MonoBehaviour
 
     public void Hide()
     {
-        SingletonMonoBehaviourFast<BannerSwitcher>.Instance.Hide();
+        BannerSwitcher.Instance.Hide();
         gameObject.SetActive(false);
     }
 
 	void OnEnable()
 	{
         // Each time the panel turns on it shows the banner and an interstitial ad.
-        SingletonMonoBehaviourFast<BannerSwitcher>.Instance.Show();
+        BannerSwitcher.Instance.Show();
         InterstitialSwitcher.Show("result");
 	}
 
@@ -57,13 +57,13 @@ public class FailurePanel : MonoBehaviour
 
 		retryButton.DelayOnClickAsObservable ().Subscribe (_ => {
 			// A retry needs at least one life; otherwise the life shortage popup opens.
-			if (SingletonMonoBehaviourFast<LifeData>.Instance.HaveMoreThanZeroLife ()) {
+			if (LifeData.Instance.HaveMoreThanZeroLife ()) {
                 var popup = ConfirmPopup.Create("リトライには\nライフを1消費します。\nよろしいですか？");
 				popup.ObserveOKClick().Subscribe(__ => {
 					// Hides the panel and its banner before the retry starts, then closes the
 					// confirm popup.
 					Hide ();
-					SingletonMonoBehaviourFast<GUIController>.Instance.OnRetryButtonClicked ();
+					GUIController.Instance.OnRetryButtonClicked ();
 					Destroy(popup.gameObject);
 				});
 			} else {
@@ -72,7 +72,7 @@ public class FailurePanel : MonoBehaviour
 		}).AddTo (this);
 
 		exitButton.DelayOnClickAsObservable ().Subscribe (_ => {
-			SingletonMonoBehaviourFast<GUIController>.Instance.OnExitButtonClicked ();
+			GUIController.Instance.OnExitButtonClicked ();
 		}).AddTo (this);
 	}
 }

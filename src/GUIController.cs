@@ -294,8 +294,8 @@ public class GUIController : SingletonMonoBehaviourFast<GUIController>
 
 	void Play()
 	{
-		if (SingletonMonoBehaviourFast<BannerSwitcher>.Instance) {
-			SingletonMonoBehaviourFast<BannerSwitcher>.Instance.Show();
+		if (BannerSwitcher.Instance) {
+			BannerSwitcher.Instance.Show();
 		}
 		AudioManager.Instance.PlayPlayButtonSound();
 		// A ball is spent on every press of play, not on failure.
@@ -317,8 +317,8 @@ public class GUIController : SingletonMonoBehaviourFast<GUIController>
 
 	void Stop()
 	{
-		if (SingletonMonoBehaviourFast<BannerSwitcher>.Instance) {
-			SingletonMonoBehaviourFast<BannerSwitcher>.Instance.Hide();
+		if (BannerSwitcher.Instance) {
+			BannerSwitcher.Instance.Hide();
 		}
 		ShowItemPanel();
 		supportButton.gameObject.SetActive(true);

@@ -39,9 +39,9 @@ public class Gacha : MonoBehaviour
     /// </summary>
     private bool CanGacha(DayBonus consumedResources)
     {
-        return SingletonMonoBehaviourFast<UserCoinData>.Instance.NumberOfCard.Value >= consumedResources.Coins &&
-               SingletonMonoBehaviourFast<UserCoinData>.Instance.NumberOfCoin.Value >= consumedResources.Soysauces &&
-               !SingletonMonoBehaviourFast<UserCoinData>.Instance.AllGachaCollectionItemsUnlocked(collectionMetadata);
+        return UserCoinData.Instance.NumberOfCard.Value >= consumedResources.Coins &&
+               UserCoinData.Instance.NumberOfCoin.Value >= consumedResources.Soysauces &&
+               !UserCoinData.Instance.AllGachaCollectionItemsUnlocked(collectionMetadata);
     }
 
     void Awake()
@@ -124,7 +124,7 @@ public class Gacha : MonoBehaviour
             CreateEffect(sprite);
 
             ConsumeResources(consumedResources);
-            SingletonMonoBehaviourFast<AudioManager>.Instance.PlayClearSound();
+            AudioManager.Instance.PlayClearSound();
             done = true;
         });
 
@@ -169,7 +169,7 @@ public class Gacha : MonoBehaviour
 
             // This is checked after the unlock, so the message appears on the play that takes the
             // last gacha item.
-            if (SingletonMonoBehaviourFast<UserCoinData>.Instance.AllGachaCollectionItemsUnlocked(collectionMetadata))
+            if (UserCoinData.Instance.AllGachaCollectionItemsUnlocked(collectionMetadata))
             {
                 MessagePopup.Create("おめでとう！\nガチャで取得可能なぐでたまを全て解放しました！");
             }
@@ -191,7 +191,7 @@ public class Gacha : MonoBehaviour
     {
         CollectionMetadata.Item[] rousseauItems =
             collectionMetadata.items.Where(item =>
-                item.gacha && !SingletonMonoBehaviourFast<UserCoinData>.Instance.IsCollectionItemUnlocked(item.index)).
+                item.gacha && !UserCoinData.Instance.IsCollectionItemUnlocked(item.index)).
                 ToArray();
 
         // This returns null when every gacha item is already unlocked, and PlayGacha would then
@@ -202,9 +202,9 @@ public class Gacha : MonoBehaviour
         }
 
         var item = rousseauItems[UnityEngine.Random.Range(0, rousseauItems.Length)];
-        if (!SingletonMonoBehaviourFast<UserCoinData>.Instance.IsCollectionItemUnlocked(item.index))
+        if (!UserCoinData.Instance.IsCollectionItemUnlocked(item.index))
         {
-            SingletonMonoBehaviourFast<UserCoinData>.Instance.UnlockCollectionItem(item.index);
+            UserCoinData.Instance.UnlockCollectionItem(item.index);
         }
 
         return item;
@@ -215,9 +215,9 @@ public class Gacha : MonoBehaviour
     /// </summary>
     private void ConsumeResources(DayBonus consumedResources)
     {
-        SingletonMonoBehaviourFast<UserCoinData>.Instance.NumberOfCoin.Value -= consumedResources.Soysauces;
-        SingletonMonoBehaviourFast<UserCoinData>.Instance.NumberOfCard.Value -= consumedResources.Coins;
-        SingletonMonoBehaviourFast<UserCoinData>.Instance.Save();
+        UserCoinData.Instance.NumberOfCoin.Value -= consumedResources.Soysauces;
+        UserCoinData.Instance.NumberOfCard.Value -= consumedResources.Coins;
+        UserCoinData.Instance.Save();
     }
 
     /// <summary>

@@ -38,7 +38,7 @@ public class IMobileInterstitial : MonoBehaviour, IInterstitial
 		if (spotId == "YOUR_IMOBILE_INTERSTITIAL_SPOT_ID")
 		{
             // The coin is granted before OnDidClose listeners run.
-            SingletonMonoBehaviourFast<UserCoinData>.Instance.GainOneCoin();
+            UserCoinData.Instance.GainOneCoin();
 
 		    if (OnDidClose != null)
 		    {

@@ -33,7 +33,7 @@ public class ItemHolder : MonoBehaviour, IPointerClickHandler
         {
             currentObject = StageItemManager.Current.AddItem(itemPrefab);
             cross.gameObject.SetActive(true);
-            SingletonMonoBehaviourFast<AudioManager>.Instance.PlayToolButtonSound();
+            AudioManager.Instance.PlayToolButtonSound();
         }
         else
         {
@@ -46,7 +46,7 @@ public class ItemHolder : MonoBehaviour, IPointerClickHandler
     void Start()
     {
         // A retry hides the cross, but currentObject is kept.
-        SingletonMonoBehaviourFast<GUIController>.Instance.ObserveRetryClick().Subscribe(_ =>
+        GUIController.Instance.ObserveRetryClick().Subscribe(_ =>
         {
             cross.gameObject.SetActive(false);
         }).AddTo(this);

@@ -97,7 +97,7 @@ public class LifeData : SingletonMonoBehaviourFast<LifeData>
     /// <returns></returns>
     public int LifeDifference()
     {
-        return SingletonMonoBehaviourFast<LifeData>.Instance.MaxLife.Value - SingletonMonoBehaviourFast<LifeData>.Instance.NumberOfLife.Value;
+        return LifeData.Instance.MaxLife.Value - LifeData.Instance.NumberOfLife.Value;
     }
 
     /// <summary>
@@ -106,7 +106,7 @@ public class LifeData : SingletonMonoBehaviourFast<LifeData>
     /// <returns></returns>
     public bool IsLifeMax()
     {
-        return SingletonMonoBehaviourFast<LifeData>.Instance.NumberOfLife.Value == SingletonMonoBehaviourFast<LifeData>.Instance.MaxLife.Value;
+        return LifeData.Instance.NumberOfLife.Value == LifeData.Instance.MaxLife.Value;
     }
 
     /// <summary>
@@ -115,10 +115,10 @@ public class LifeData : SingletonMonoBehaviourFast<LifeData>
     /// <returns></returns>
     public TimeSpan RecoveryAllLifeTimeLeft()
     {
-        var recoveryLeftTime = SingletonMonoBehaviourFast<LifeData>.Instance.RecoveryTimeLeft.Value;
+        var recoveryLeftTime = LifeData.Instance.RecoveryTimeLeft.Value;
 
         // 残りのライフ回復に要する時間を足す
-        for (int i = 1; i < SingletonMonoBehaviourFast<LifeData>.Instance.LifeDifference(); i++) {
+        for (int i = 1; i < LifeData.Instance.LifeDifference(); i++) {
             recoveryLeftTime += recoveryTime;
         }
 

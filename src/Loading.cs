@@ -41,7 +41,7 @@ public class Loading : MonoBehaviour
     {
         progressBarObject.SetActive(false);
 
-        SingletonMonoBehaviourFast<LoginManager>.Instance.OnCompletedAsObservable()
+        LoginManager.Instance.OnCompletedAsObservable()
             .Subscribe(_ =>
             {
                 // The asset bundle path setup has to wait until login completes, so it runs from
@@ -52,7 +52,7 @@ public class Loading : MonoBehaviour
 
         // Subscribing before requesting login means a login that completes at once is still
         // observed.
-        SingletonMonoBehaviourFast<LoginManager>.Instance.RequestLogin();
+        LoginManager.Instance.RequestLogin();
     }
 
     private IEnumerator OnLoginCompleted()
@@ -60,7 +60,7 @@ public class Loading : MonoBehaviour
         // AssetBundlePathを初期化する
         yield return AssetBundleLoader.InitializeAsync().ToYieldInstruction();
 
-        if (SingletonMonoBehaviourFast<LoginManager>.Instance.ShouldDownloadAssetBundles)
+        if (LoginManager.Instance.ShouldDownloadAssetBundles)
         {
             DownloadAssetBundles();
         }
@@ -117,7 +117,7 @@ public class Loading : MonoBehaviour
                        {
                            // Download completion is reported to login state before the half-second
                            // delay, so leaving the screen does not skip it.
-                           SingletonMonoBehaviourFast<LoginManager>.Instance.OnAssetBundlesDownloaded();
+                           LoginManager.Instance.OnAssetBundlesDownloaded();
                            Observable.Timer(TimeSpan.FromSeconds(0.5))
                                .Subscribe(_ =>
                                {

@@ -38,7 +38,7 @@ public class LoadingStage : MonoBehaviour {
 
             StartTrigger().Subscribe(__ => {
                 // NOTE トリガーが引かれたらステージセリフを見せる
-                SingletonMonoBehaviourFast<GUIController>.Instance.serifuManager.TryShowTutorial(StageScreen.Current.StageId);
+                GUIController.Instance.serifuManager.TryShowTutorial(StageScreen.Current.StageId);
                 // Pairs with ShowOnLoadingStage in Awake. Destroying the object also disposes both
                 // subscriptions added to it.
                 RectangleBannerSwitcher.HideOnLoadingStage();

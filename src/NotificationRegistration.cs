@@ -91,9 +91,9 @@ public class NotificationRegistration : MonoBehaviour
 
         // A full-life reminder is scheduled only when life is below maximum. The remaining time is
         // cut down to whole seconds.
-        if (SingletonMonoBehaviourFast<LifeData>.Instance.LifeDifference() > 0)
+        if (LifeData.Instance.LifeDifference() > 0)
         {
-            var leftTime = SingletonMonoBehaviourFast<LifeData>.Instance.RecoveryAllLifeTimeLeft();
+            var leftTime = LifeData.Instance.RecoveryAllLifeTimeLeft();
             Local(TITLE, NOTIFICATION_FULL_LIFE, (int)leftTime.TotalSeconds);
         }
     }

@@ -10,7 +10,7 @@ public class ObservableWWWUser
 		if (progress != null) { progress.Report (0f); }
 		Dictionary<string, string> headers = new Dictionary<string, string> ();
 		// Every request sends the user access token as the Authorization header.
-		headers.Add ("Authorization", SingletonMonoBehaviourFast<UserCoinData>.Instance.AccessToken);
+		headers.Add ("Authorization", UserCoinData.Instance.AccessToken);
 		// HTTP errors are logged and then swallowed, so callers see an empty completion instead of
 		// an error; only a 30-second timeout surfaces as an error.
 		return ObservableWWW.Get (url, headers, progress).CatchIgnore ((UniRx.WWWErrorException ex) => {

@@ -18,8 +18,8 @@ public class PausePanel : MonoBehaviour {
     /// showDisposable.
     /// </summary>
     public void Show(string packId, string stageId) {
-        if (SingletonMonoBehaviourFast<BannerSwitcher>.Instance) {
-            SingletonMonoBehaviourFast<BannerSwitcher>.Instance.Hide();
+        if (BannerSwitcher.Instance) {
+            BannerSwitcher.Instance.Hide();
         }
 
         // Activating triggers OnEnable, which shows the interstitial and the rectangle banner on
@@ -55,7 +55,7 @@ public class PausePanel : MonoBehaviour {
     /// </summary>
     void Awake() {
         retryButton.DelayOnClickAsObservable().Subscribe(_ => {
-            if (SingletonMonoBehaviourFast<LifeData>.Instance.HaveMoreThanZeroLife()) {
+            if (LifeData.Instance.HaveMoreThanZeroLife()) {
                 // The rectangle banner is hidden while a popup covers the panel and shown again
                 // when that popup closes.
                 RectangleBannerSwitcher.HideOnPause();
@@ -65,7 +65,7 @@ public class PausePanel : MonoBehaviour {
                     // Hide runs before OnRetryButtonClicked. The confirm popup is destroyed here
                     // because it does not close itself on OK.
                     Hide();
-                    SingletonMonoBehaviourFast<GUIController>.Instance.OnRetryButtonClicked();
+                    GUIController.Instance.OnRetryButtonClicked();
                     Destroy(popup.gameObject);
                 });
                 popup.ObserveCloseClick().Subscribe(__ => {
@@ -83,7 +83,7 @@ public class PausePanel : MonoBehaviour {
 
         exitButton.DelayOnClickAsObservable().Subscribe(_ => {
             Hide();
-            SingletonMonoBehaviourFast<GUIController>.Instance.OnExitButtonClicked();
+            GUIController.Instance.OnExitButtonClicked();
         }).AddTo(this);
 
         shopLifeButton.DelayOnClickAsObservable().Subscribe(_ => {

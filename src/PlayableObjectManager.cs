@@ -14,14 +14,14 @@ public class PlayableObjectManager : MonoBehaviour
     private void Start()
     {
         // Set subscription of events
-        SingletonMonoBehaviourFast<GUIController>.Instance.ObservePlayClick()
+        GUIController.Instance.ObservePlayClick()
             .Subscribe(_ =>
             {
                 foreach (var objTag in playableObjectTags) { PlayObjectsByTag(objTag);  }
             })
             .AddTo(gameObject);
 
-        SingletonMonoBehaviourFast<GUIController>.Instance.ObserveStopClick()
+        GUIController.Instance.ObserveStopClick()
             .Subscribe(_ =>
             {
                 foreach (var objTag in playableObjectTags) { ResetObjectsByTag(objTag);  }

@@ -16,7 +16,7 @@ public class SelectExtraWorld : MonoBehaviour
 
     void Start()
     {
-        if (SingletonMonoBehaviourFast<BonusManager>.Instance.CheckLoginBonus())
+        if (BonusManager.Instance.CheckLoginBonus())
         {
             DailyBonusPopup.Create();
         }

@@ -61,22 +61,22 @@ public class SelectStage : MonoBehaviour
         }
 
         InterstitialSwitcher.Show("select_stage");
-        SingletonMonoBehaviourFast<AudioManager>.Instance.PlayDefault();
+        AudioManager.Instance.PlayDefault();
 
         // The first-time gift and the daily bonus never appear on the same visit; the gift takes
         // priority.
         if (FirstSoysauceBonus.State == FirstSoysauceBonusState.Receivable)
         {
-            SingletonMonoBehaviourFast<UserCoinData>.Instance.NumberOfCoin.Value += 100;
+            UserCoinData.Instance.NumberOfCoin.Value += 100;
             // Coins are saved before the state is marked Received, so the 100 coins are stored
             // before the gift can no longer be claimed.
-            SingletonMonoBehaviourFast<UserCoinData>.Instance.Save();
+            UserCoinData.Instance.Save();
 
             FirstSoysauceBonus.State = FirstSoysauceBonusState.Received;
 
             MessagePopup.Create("初回ボーナス！\nしょうゆを100個プレゼント！\n\n右上のプラスボタンから\nショップでライフに交換して\nいっぱい遊んでね！");
         }
-        else if (SingletonMonoBehaviourFast<BonusManager>.Instance.CheckLoginBonus())
+        else if (BonusManager.Instance.CheckLoginBonus())
         {
             DailyBonusPopup.Create();
         }
@@ -85,14 +85,14 @@ public class SelectStage : MonoBehaviour
     private void InitStageButton(int index, string stageId, string assetName, string description)
     {
         // Throws if the stage id has no card data entry.
-        var cardData = SingletonMonoBehaviourFast<StageCardData>.Instance.CardDatas[stageId];
+        var cardData = StageCardData.Instance.CardDatas[stageId];
 
         stageButtons[index].SetupAppearance(index, cardData);
 
         stageButtons[index].ButtonClickAsObservable()
             .Subscribe(_ =>
             {
-                SingletonMonoBehaviourFast<AudioManager>.Instance.PlayStageButtonSound();
+                AudioManager.Instance.PlayStageButtonSound();
                 ConfirmStartDialog.Create(stageId, PackId, assetName, cardData, description);
             })
             .AddTo(this);

@@ -30,9 +30,9 @@ public class SelectWorld : MonoBehaviour
     private void Awake()
     {
         // Set in Awake so the scroll rect starts on the saved pack before its own Start runs.
-        scrollSnapRect.startingPage = SingletonMonoBehaviourFast<StageStateData>.Instance.CurrentPackIndex;
+        scrollSnapRect.startingPage = StageStateData.Instance.CurrentPackIndex;
 
-		SingletonMonoBehaviourFast<BannerSwitcher>.Instance.ActivateOneBanner();
+		BannerSwitcher.Instance.ActivateOneBanner();
 
         // These subscriptions are not added to a disposable; they end when the buttons are
         // destroyed.
@@ -69,14 +69,14 @@ public class SelectWorld : MonoBehaviour
 
     void Start()
     {
-        SingletonMonoBehaviourFast<AudioManager>.Instance.PlayDefault();
+        AudioManager.Instance.PlayDefault();
 
         for (int i = 0; i < packs.Length; i++)
         {
             packs[i].PackIndex = i;
         }
 
-        if (SingletonMonoBehaviourFast<BonusManager>.Instance.CheckLoginBonus())
+        if (BonusManager.Instance.CheckLoginBonus())
         {
             DailyBonusPopup.Create();
         }

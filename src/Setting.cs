@@ -32,7 +32,7 @@ public class Setting : MonoBehaviour {
 	void Awake() {
 		// If the code was already redeemed, the button is shown greyed out and disabled from the
 		// start.
-		if (SingletonMonoBehaviourFast<UserCoinData>.Instance.RewardedCodeExists(COMMON_REWARD_CODE)) {
+		if (UserCoinData.Instance.RewardedCodeExists(COMMON_REWARD_CODE)) {
 			serialCodeDone.SetActive(true);
 			serialCodeButton.enabled = false;
 			serialCodeButton.GetComponent<Image>().color = Color.grey;
@@ -40,14 +40,14 @@ public class Setting : MonoBehaviour {
 			serialCodeButton.DelayOnClickAsObservable().Subscribe(_ => {
 				// Checked again on click so a second click before the button is disabled cannot
 				// grant the reward twice.
-				if (!SingletonMonoBehaviourFast<UserCoinData>.Instance.RewardedCodeExists(COMMON_REWARD_CODE)) {
-					SingletonMonoBehaviourFast<UserCoinData>.Instance.GainCoins(30);
-					SingletonMonoBehaviourFast<LifeData>.Instance.GainLifes(10);
+				if (!UserCoinData.Instance.RewardedCodeExists(COMMON_REWARD_CODE)) {
+					UserCoinData.Instance.GainCoins(30);
+					LifeData.Instance.GainLifes(10);
 					// Each store is saved right after it changes; the code is marked as redeemed
 					// only after coins and lives are granted.
-					SingletonMonoBehaviourFast<LifeData>.Instance.Save();
-					SingletonMonoBehaviourFast<UserCoinData>.Instance.MarkRewarededCode(COMMON_REWARD_CODE);
-					SingletonMonoBehaviourFast<UserCoinData>.Instance.Save();
+					LifeData.Instance.Save();
+					UserCoinData.Instance.MarkRewarededCode(COMMON_REWARD_CODE);
+					UserCoinData.Instance.Save();
 					MessagePopup.Create("しょうゆ30個\nライフ10個\n\nを取得しました！");
 					serialCodeDone.SetActive(true);
 					serialCodeButton.enabled = false;
@@ -83,6 +83,6 @@ public class Setting : MonoBehaviour {
 	}
 
 	void Start() {
-		SingletonMonoBehaviourFast<AudioManager>.Instance.PlayDefault();
+		AudioManager.Instance.PlayDefault();
 	}
 }

@@ -18,7 +18,7 @@ public class SphereSwitcher : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        SingletonMonoBehaviourFast<GUIController>.Instance.ObserveStopClick()
+        GUIController.Instance.ObserveStopClick()
             .Subscribe(_ => {
                 isSwitched = false;
                 gameObject.SetActive(true);

@@ -48,7 +48,7 @@ public class Stage : MonoBehaviour, IStage
 			.Zip()
 			.AsUnitObservable();
 
-		SingletonMonoBehaviourFast<GUIController>.Instance.IsPlaying
+		GUIController.Instance.IsPlaying
 			.Select(playing =>
 			{
 				if (playing)	return allBallsOutOfScreen.SelectTrue();
@@ -57,7 +57,7 @@ public class Stage : MonoBehaviour, IStage
 			.Switch()
 			.Subscribe(x =>
 			{
-				SingletonMonoBehaviourFast<GUIController>.Instance.retryArrow.SetActive(x);
+				GUIController.Instance.retryArrow.SetActive(x);
 			}).AddTo(gameObject);
 
 		goal = goalObject.GetComponent<IGoal>();
@@ -67,15 +67,15 @@ public class Stage : MonoBehaviour, IStage
 			// once per attempt.
 			if(isClear) return;
 			isClear = true;
-			SingletonMonoBehaviourFast<GUIController>.Instance.ShowClear();
+			GUIController.Instance.ShowClear();
 		}).AddTo(this);
 		goal.TriggerEnterAsObservable().Subscribe(_ =>
 		{
 			if(isClear) return;
 			isClear = true;
-			SingletonMonoBehaviourFast<GUIController>.Instance.ShowClear();
+			GUIController.Instance.ShowClear();
 		}).AddTo(this);
-		SingletonMonoBehaviourFast<GUIController>.Instance.ObserveStopClick().Subscribe(_ => 
+		GUIController.Instance.ObserveStopClick().Subscribe(_ => 
 		{
 			isClear = false;
 		}).AddTo(this);

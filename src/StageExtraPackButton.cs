@@ -16,7 +16,7 @@ public class StageExtraPackButton : MonoBehaviour {
 	public string ProductId { get; set; }
 
 	void Start() {
-		var data = SingletonMonoBehaviourFast<PackDataCollection>.Instance.GetPackData(packId);
+		var data = PackDataCollection.Instance.GetPackData(packId);
 		// The display follows IsUnlocked, so it updates as soon as the pack is bought.
 		data.IsUnlocked.Subscribe(v => {
 			if (v) {
@@ -24,7 +24,7 @@ public class StageExtraPackButton : MonoBehaviour {
 				lockedDisplay.SetActive(false);
 				packText.text = "スペシャル";
 				// The solved count is shown against a fixed total of 15.
-				NumberOfSolved.text = SingletonMonoBehaviourFast<StageCardData>.Instance.GetNumberOfSolvedForPack(packId) + " / 15";
+				NumberOfSolved.text = StageCardData.Instance.GetNumberOfSolvedForPack(packId) + " / 15";
 			} else {
 				unlockedDisplay.SetActive(false);
 				lockedDisplay.SetActive(true);

@@ -13,7 +13,7 @@ public class StagePackButton : MonoBehaviour {
 	public int PackIndex { get; set; }
 
 	void Start() {
-		var packData = SingletonMonoBehaviourFast<PackDataCollection>.Instance.GetPackData(packId);
+		var packData = PackDataCollection.Instance.GetPackData(packId);
 		// The subscription is tied to this component, so it ends when the component is destroyed.
 		packData.IsUnlocked.Subscribe(v => {
 			if (v) {
@@ -21,7 +21,7 @@ public class StagePackButton : MonoBehaviour {
 				lockedDisplay.SetActive(false);
 				packButton.interactable = true;
 				packText.text = StageString.PackName(packId);
-				NumberOfSolved.text = SingletonMonoBehaviourFast<StageCardData>.Instance.GetNumberOfSolvedForPack(packId) + " / 15";
+				NumberOfSolved.text = StageCardData.Instance.GetNumberOfSolvedForPack(packId) + " / 15";
 			} else {
 				unlockedDisplay.SetActive(false);
 				lockedDisplay.SetActive(true);
@@ -33,7 +33,7 @@ public class StagePackButton : MonoBehaviour {
 			if (packData.IsUnlocked.Value) {
 				// PackIndex is stored before the screen change so the next screen reads the chosen
 				// pack.
-				SingletonMonoBehaviourFast<StageStateData>.Instance.CurrentPackIndex = PackIndex;
+				StageStateData.Instance.CurrentPackIndex = PackIndex;
 				ScreenManager.GotoSelectStageScreen (packId, () => {
 					ScreenManager.GotoSelectWorldScreen();
 				});

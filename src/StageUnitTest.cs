@@ -28,8 +28,8 @@ public class StageUnitTest : MonoBehaviour {
 		}
 		stageScreen.Initialize (stage.Id, stage.Pack, stage.Asset);
 
-        SingletonMonoBehaviourFast<GUIController>.Instance.pauseButton.enabled = false;
-        SingletonMonoBehaviourFast<GUIController>.Instance.pauseButton.GetComponent<UnityEngine.UI.Image>().color = Color.grey;
+        GUIController.Instance.pauseButton.enabled = false;
+        GUIController.Instance.pauseButton.GetComponent<UnityEngine.UI.Image>().color = Color.grey;
 
         // Turn off ScreenShot button.
         ScreenShot screenShot = GameObject.FindObjectOfType<ScreenShot>();

@@ -84,7 +84,7 @@ public class StageWithMultiGoal : MonoBehaviour, IStage
 
 	void ShowGUIClear()
 	{
-		SingletonMonoBehaviourFast<GUIController>.Instance.ShowClear();
+		GUIController.Instance.ShowClear();
 	}
 
 	void SaveClearData()

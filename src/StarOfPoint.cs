@@ -14,7 +14,7 @@ public class StarOfPoint : MonoBehaviour
     void Start()
     {
         ObservableExtensions.Subscribe(
-            SingletonMonoBehaviourFast<GUIController>.Instance.ObserveStopClick(),
+            GUIController.Instance.ObserveStopClick(),
             _ =>
             {
                 DidSendTriggerEvent = false;

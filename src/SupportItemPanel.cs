@@ -32,7 +32,7 @@ public class SupportItemPanel : MonoBehaviour {
 
 	public void Show(string itemString1, string itemString2, string itemString3) {
 		// Does nothing once an item is placed, until IsSupportItemPlaced returns to false.
-		if (SingletonMonoBehaviourFast<GUIController>.Instance.IsSupportItemPlaced.Value) {
+		if (GUIController.Instance.IsSupportItemPlaced.Value) {
 			return;
 		}
 		this.itemString1 = itemString1;
@@ -77,7 +77,7 @@ public class SupportItemPanel : MonoBehaviour {
 
 		// When the placed flag is cleared, the extra holder is emptied so a new item can be
 		// bought.
-		SingletonMonoBehaviourFast<GUIController>.Instance.IsSupportItemPlaced.Where(v => !v).Subscribe(_ => {
+		GUIController.Instance.IsSupportItemPlaced.Where(v => !v).Subscribe(_ => {
 			itemHoldersGroup.SetItemHolder(extraItemHolder, null);
 		}).AddTo(this);
 	}
@@ -104,14 +104,14 @@ public class SupportItemPanel : MonoBehaviour {
 
 	void PlaceSupportItem(string subItem) {
 		// With fewer than 30 coins, the shortage popup opens and nothing is spent.
-		if (SingletonMonoBehaviourFast<UserCoinData>.Instance.NumberOfCoin.Value < supportItemCost) {
+		if (UserCoinData.Instance.NumberOfCoin.Value < supportItemCost) {
 			CoinShortagePopup.Create();
 			return;
 		}
-		SingletonMonoBehaviourFast<UserCoinData>.Instance.UseCoins(supportItemCost);
+		UserCoinData.Instance.UseCoins(supportItemCost);
 
 		// The flag is set before the holder is filled so a second Show call returns early.
-		SingletonMonoBehaviourFast<GUIController>.Instance.IsSupportItemPlaced.Value = true;
+		GUIController.Instance.IsSupportItemPlaced.Value = true;
 		itemHoldersGroup.SetItemHolder(extraItemHolder, subItem);
 		Hide();
 	}

@@ -10,7 +10,7 @@ public class SwitchableAppearanceBlock : MonoBehaviour, ISwitchable {
 		//変更する前の状態(あるのかないのか分からない状態)
 		BecomeTransparent();
 		
-		SingletonMonoBehaviourFast<GUIController>.Instance.ObservePlayClick().Subscribe(
+		GUIController.Instance.ObservePlayClick().Subscribe(
 			_ => {  
 				if(!IsSwitched)
 				{
@@ -19,7 +19,7 @@ public class SwitchableAppearanceBlock : MonoBehaviour, ISwitchable {
 			}
 		).AddTo(this);
 		
-		SingletonMonoBehaviourFast<GUIController>.Instance.ObserveRetryClick().Subscribe(
+		GUIController.Instance.ObserveRetryClick().Subscribe(
 			_ => { 
 				BecomeTransparent();
 				IsSwitched = false;

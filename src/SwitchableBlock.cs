@@ -7,7 +7,7 @@ public class SwitchableBlock : MonoBehaviour, ISwitchable {
 	
 	void Start()
 	{
-		SingletonMonoBehaviourFast<GUIController>.Instance.ObservePlayClick().Subscribe(
+		GUIController.Instance.ObservePlayClick().Subscribe(
 			_ => { 
 				if(!IsSwitched)
 				{
@@ -16,7 +16,7 @@ public class SwitchableBlock : MonoBehaviour, ISwitchable {
 			}
 		).AddTo(this);
 		
-		SingletonMonoBehaviourFast<GUIController>.Instance.ObserveRetryClick().Subscribe(
+		GUIController.Instance.ObserveRetryClick().Subscribe(
 			_ => { 
 				gameObject.SetActive(true);
 				IsSwitched = false;

@@ -8,7 +8,7 @@ public class SwitchableRotationBlock : MonoBehaviour, ISwitchable {
 
     void Start()
     {
-        SingletonMonoBehaviourFast<GUIController>.Instance.ObservePlayClick().Subscribe(
+        GUIController.Instance.ObservePlayClick().Subscribe(
             _ => { 
                 if(!IsSwitched)
                 {
@@ -17,7 +17,7 @@ public class SwitchableRotationBlock : MonoBehaviour, ISwitchable {
             }
         ).AddTo(this);
 
-        SingletonMonoBehaviourFast<GUIController>.Instance.ObserveRetryClick().Subscribe(
+        GUIController.Instance.ObserveRetryClick().Subscribe(
             _ => { 
                 gameObject.transform.rotation = Quaternion.Euler(0,0,0);
                 IsSwitched = false;

@@ -29,7 +29,7 @@ public class Switcher : MonoBehaviour {
 			sr.color = Color.white;
 		}
 
-        SingletonMonoBehaviourFast<GUIController>.Instance.ObserveRetryClick().Subscribe(
+        GUIController.Instance.ObserveRetryClick().Subscribe(
             _ => {
                 isSwitched = false;
                 renderer.sprite = offSprite;

@@ -33,13 +33,13 @@ public class Title : MonoBehaviour {
 	}
 
 	void Start() {
-		SingletonMonoBehaviourFast<AudioManager>.Instance.PlayTitleSound();
+		AudioManager.Instance.PlayTitleSound();
 		GoogleAnalyticsV3.instance.LogScreen("title");
 		GooglePaymentManager.init();
 
 		// Take(1) keeps repeated taps from starting more than one screen change.
 		LoadingScreenTrigger().Subscribe(_ => {
-			SingletonMonoBehaviourFast<AudioManager>.Instance.PlayDefault();
+			AudioManager.Instance.PlayDefault();
 			ScreenManager.GotoLoadingScreen();
 		}).AddTo(gameObject);
 	}
