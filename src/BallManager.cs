@@ -48,7 +48,7 @@ public class BallManager : SingletonMonoBehaviourFast<BallManager>
         numberOfBallText.text = NumberOfBall.ToString();
     }
     
-    public void ResotreFullBalls(int numberOfBall)
+    public void RestoreFullBalls(int numberOfBall)
     {
         NumberOfBall = numberOfBall;
         numberOfBallText.text = NumberOfBall.ToString();

@@ -31,13 +31,13 @@ public class BannerSwitcher : SingletonMonoBehaviourFast<BannerSwitcher>
         // i-mobile 30% and nend 20%.
         int[] bannerProportion = PlayerPrefsAdControl.GetBannerProportion();
         // The result is 0 to 99, so a threshold of 100 always matches.
-        int num = Random.Range(0, 100);
-        if (num < bannerProportion[0])
+        int roll = Random.Range(0, 100);
+        if (roll < bannerProportion[0])
         {
             activeBanner = Banner.AdMob;
             adMobObject.SetActive(true);
         }
-        else if (num < bannerProportion[1])
+        else if (roll < bannerProportion[1])
         {
             activeBanner = Banner.IMobile;
             iMobileObject.SetActive(true);

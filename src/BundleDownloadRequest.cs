@@ -28,12 +28,12 @@ public static class BundleDownloadRequest
     {
         // Requests are built lazily; Concat subscribes to each only after the previous completes,
         // so bundles download one at a time in array order.
-        var transferedAsync = assetNames.Select(x => RequestAsync(BaseUrl + x, progress));
+        var downloadRequests = assetNames.Select(x => RequestAsync(BaseUrl + x, progress));
         var counter = Observable.Range(1, assetNames.Length);
 
         // Zip pairs the Nth downloaded payload with the Nth name and a 1-based count, e.g. the
         // third file emits 3; an empty array completes with no values.
-        return transferedAsync
+        return downloadRequests
             .Concat()
             .ZipIntoTuple(assetNames.ToObservable(), counter)
             .Select(tuple =>

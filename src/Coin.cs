@@ -62,11 +62,11 @@ public class Coin : MonoBehaviour
 	void Update()
 	{
 		// 回転 sin波をx軸のスケールに反映させる
-		var obj = gameObject.transform;
-		var scale = obj.localScale;
+		var coinTransform = gameObject.transform;
+		var scale = coinTransform.localScale;
 		// Abs of sine over 0 to 180 degrees makes width go 0, 1, 0, giving a spinning look.
 		scale.x = Mathf.Abs(Mathf.Sin(angle * Mathf.Deg2Rad));
-		obj.localScale = scale;
+		coinTransform.localScale = scale;
 
 		// 点滅の時間設定
 		angle += 180 * Time.deltaTime;

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UniRx;
 
 public class CoinShortagePopup : MonoBehaviour {
-    private static GameObject obj;
+    private static GameObject openPopup;
 
     [SerializeField] private Button execButton;
     [SerializeField] private Button closeButton;
@@ -15,10 +15,10 @@ public class CoinShortagePopup : MonoBehaviour {
     /// Returns the open popup if one exists, so at most one is shown at a time.
     /// </summary>
     public static GameObject Create() {
-        if (obj == null) {
-            obj = (GameObject)Instantiate(Resources.Load("Popups/CoinShortagePopup", typeof(GameObject)));
+        if (openPopup == null) {
+            openPopup = (GameObject)Instantiate(Resources.Load("Popups/CoinShortagePopup", typeof(GameObject)));
         }
-        return obj;
+        return openPopup;
     }
 
     void Start() {
@@ -37,7 +37,7 @@ public class CoinShortagePopup : MonoBehaviour {
     void Close(Action callback = null) {
         tween.OnClose(() =>{
             // Cleared before Destroy so the next Create builds a fresh popup.
-            obj = null;
+            openPopup = null;
             Destroy(gameObject);
             if(callback != null){
                 callback();

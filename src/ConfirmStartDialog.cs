@@ -5,7 +5,7 @@ using UniRx;
 using UniRx.Triggers;
 
 public class ConfirmStartDialog : MonoBehaviour {
-    private static GameObject obj;
+    private static GameObject openDialog;
 
     public Canvas canvas;
 
@@ -29,9 +29,9 @@ public class ConfirmStartDialog : MonoBehaviour {
     /// While a dialog is open, later calls return it and ignore their arguments.
     /// </summary>
     public static GameObject Create(string stageId, string packId, string assetName, CardData cardData, string description) {
-        if (obj == null) {
-            obj = (GameObject)Instantiate(Resources.Load("Popups/ConfirmStartDialog", typeof(GameObject)));
-            var self = obj.GetComponent<ConfirmStartDialog>();
+        if (openDialog == null) {
+            openDialog = (GameObject)Instantiate(Resources.Load("Popups/ConfirmStartDialog", typeof(GameObject)));
+            var self = openDialog.GetComponent<ConfirmStartDialog>();
             // These are set right after instantiation and are read only in Start and the start
             // handler, not in Awake.
             self.stageId = stageId;
@@ -40,7 +40,7 @@ public class ConfirmStartDialog : MonoBehaviour {
             self.cardData = cardData;
             self.description = description;
         }
-        return obj;
+        return openDialog;
     }
 
     void Awake() {
@@ -87,7 +87,7 @@ public class ConfirmStartDialog : MonoBehaviour {
     void Close(Action callback = null) {
         tween.OnClose(() =>{
             // Cleared before Destroy so a later Create builds a new dialog.
-            obj = null;
+            openDialog = null;
             Destroy(gameObject);
             if(callback != null){
                 callback();

@@ -99,12 +99,12 @@ public class GUIController : SingletonMonoBehaviourFast<GUIController>
 		isSupportItemPlaced.Subscribe(v => {
 			if(v) {
 				supportItemButton.interactable = false;
-				var colors = supportItemButton.gameObject.GetComponent<Image>();
-				colors.color = Color.gray;
+				var image = supportItemButton.gameObject.GetComponent<Image>();
+				image.color = Color.gray;
 			} else {
 				supportItemButton.interactable = true;
-				var colors = supportItemButton.gameObject.GetComponent<Image>();
-				colors.color = Color.white;
+				var image = supportItemButton.gameObject.GetComponent<Image>();
+				image.color = Color.white;
 			}
 		}).AddTo(this);
 		playButton
@@ -174,7 +174,7 @@ public class GUIController : SingletonMonoBehaviourFast<GUIController>
 
 		// Stage is null if no pack holds this id, and the next line would then throw.
 		this.stage = PackMetadataContainer.Load()
-			.packs.SelectMany(st => st.stages)
+			.packs.SelectMany(pack => pack.stages)
 			.FirstOrDefault(st => st.Id == stageId);
 
 		itemHoldersGroup.SetItems(
@@ -188,7 +188,7 @@ public class GUIController : SingletonMonoBehaviourFast<GUIController>
 		description = stage.Description_ja;
 		numberOfBall = stage.Life;
 		// Refills to the stage's Life count each time a stage starts.
-		BallManager.Instance.ResotreFullBalls(numberOfBall);
+		BallManager.Instance.RestoreFullBalls(numberOfBall);
 
 		AssetBundleLoader.LoadBackgroundAsync(stage.Background)
 			.Subscribe(tex =>
@@ -231,7 +231,7 @@ public class GUIController : SingletonMonoBehaviourFast<GUIController>
 		this.supportButton.interactable = true;
 		this.clearSign.enabled = false;
 		EnablePlayButtonInteraction();
-		BallManager.Instance.ResotreFullBalls(numberOfBall);
+		BallManager.Instance.RestoreFullBalls(numberOfBall);
 		failurePanel.Hide();
 		isSupportItemPlaced.Value = false;
 		ScreenManager.Instance.ShowLoadingStageScreen(description);
@@ -281,15 +281,15 @@ public class GUIController : SingletonMonoBehaviourFast<GUIController>
 	public void EnablePlayButtonInteraction()
 	{
 		playButton.interactable = true;
-		var colors = playButton.gameObject.GetComponent<Image>();
-		colors.color = Color.white;
+		var image = playButton.gameObject.GetComponent<Image>();
+		image.color = Color.white;
 	}
 
 	public void DisablePlayButtonInteraction()
 	{
 		playButton.interactable = false;
-		var colors = playButton.gameObject.GetComponent<Image>();
-		colors.color = Color.gray;
+		var image = playButton.gameObject.GetComponent<Image>();
+		image.color = Color.gray;
 	}
 
 	void Play()
@@ -360,11 +360,11 @@ public class GUIController : SingletonMonoBehaviourFast<GUIController>
 	{
 		// Target y of the hidden panel; the relative distance makes the move land there wherever
 		// it starts.
-		var toShow = -140f;
-		var distanceBetweenCurrentToTop = toShow - bottomItemsPanel.GetComponent<RectTransform>().anchoredPosition.y;
+		var hiddenY = -140f;
+		var distanceToHidden = hiddenY - bottomItemsPanel.GetComponent<RectTransform>().anchoredPosition.y;
 
 		var itemhide = DG.Tweening.DOTween.Sequence();
-		itemhide.Append(bottomItemsPanel.transform.DOLocalMoveY(distanceBetweenCurrentToTop, 0.24f)
+		itemhide.Append(bottomItemsPanel.transform.DOLocalMoveY(distanceToHidden, 0.24f)
 			.SetRelative(true)
 			.SetEase(DG.Tweening.Ease.OutCubic)
 		);

@@ -189,19 +189,19 @@ public class Gacha : MonoBehaviour
 
     private CollectionMetadata.Item UnlockRandomItem()
     {
-        CollectionMetadata.Item[] rousseauItems =
+        CollectionMetadata.Item[] lockedGachaItems =
             collectionMetadata.items.Where(item =>
                 item.gacha && !UserCoinData.Instance.IsCollectionItemUnlocked(item.index)).
                 ToArray();
 
         // This returns null when every gacha item is already unlocked, and PlayGacha would then
         // fail on LoadSpriteAsync. CanGacha is what keeps this branch from being reached there.
-        if (rousseauItems.Length <= 0)
+        if (lockedGachaItems.Length <= 0)
         {
             return null;
         }
 
-        var item = rousseauItems[UnityEngine.Random.Range(0, rousseauItems.Length)];
+        var item = lockedGachaItems[UnityEngine.Random.Range(0, lockedGachaItems.Length)];
         if (!UserCoinData.Instance.IsCollectionItemUnlocked(item.index))
         {
             UserCoinData.Instance.UnlockCollectionItem(item.index);

@@ -39,7 +39,7 @@ public class GameTimer : MonoBehaviour
 
     void Update()
     {
-        UpdateLeftForLife();
+        UpdateTimeLeft();
     }
 
     void OnApplicationPause(bool pauseStatus)
@@ -57,7 +57,7 @@ public class GameTimer : MonoBehaviour
     /// <summary>
     /// While stopped the elapsed time is zero, so TimeLeft shows the full duration, not zero.
     /// </summary>
-    void UpdateLeftForLife()
+    void UpdateTimeLeft()
     {
         // 経過時間（nullの場合は経過時間が0）
         var elapsedTime = startDateTime == null ? TimeSpan.Zero : DateTime.Now - startDateTime.Value;

@@ -11,8 +11,8 @@ public class HelpPopup : MonoBehaviour {
     /// Loads and instantiates a new popup on every call, and nothing limits it to one.
     /// </summary>
     public static HelpPopup Create() {
-        HelpPopup popup = Resources.Load<HelpPopup>("Popups/HelpPopup");
-        return Instantiate<HelpPopup>(popup);
+        HelpPopup prefab = Resources.Load<HelpPopup>("Popups/HelpPopup");
+        return Instantiate<HelpPopup>(prefab);
     }
 
     void Awake() {

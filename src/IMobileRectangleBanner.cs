@@ -19,8 +19,8 @@ public class IMobileRectangleBanner : MonoBehaviour
         Pause
     }
 
-    private const string media_id = "YOUR_IMOBILE_PUBLISHER_ID";
-    private const string app_id = "YOUR_IMOBILE_MEDIA_ID";
+    private const string PUBLISHER_ID = "YOUR_IMOBILE_PUBLISHER_ID";
+    private const string MEDIA_ID = "YOUR_IMOBILE_MEDIA_ID";
     private const string SPOT_ID_LOADING = "YOUR_IMOBILE_SPOT_ID_LOADING";
     private const string SPOT_ID_PAUSE = "YOUR_IMOBILE_SPOT_ID_PAUSE";
 
@@ -38,7 +38,7 @@ public class IMobileRectangleBanner : MonoBehaviour
 
         string spotId = GetSpotId(adType);
         
-        IMobileSdkAdsUnityPlugin.registerInline(media_id, app_id, spotId);
+        IMobileSdkAdsUnityPlugin.registerInline(PUBLISHER_ID, MEDIA_ID, spotId);
         IMobileSdkAdsUnityPlugin.start(spotId);
         viewId = IMobileSdkAdsUnityPlugin.show(spotId, IMobileSdkAdsUnityPlugin.AdType.MEDIUM_RECTANGLE,
             IMobileSdkAdsUnityPlugin.AdAlignPosition.CENTER, IMobileSdkAdsUnityPlugin.AdValignPosition.MIDDLE);

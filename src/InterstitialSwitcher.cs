@@ -8,7 +8,7 @@ public class InterstitialSwitcher : MonoBehaviour
     /// Set in Start, so Show works only after Start has run on the object holding the three
     /// interstitial components.
     /// </summary>
-    private static GameObject myObj;
+    private static GameObject interstitialsObject;
 
     // 各画面に初めて入ったときは表示しないため、各画面に入った回数 −1回で
     // スイッチが入るようにしておく
@@ -22,7 +22,7 @@ public class InterstitialSwitcher : MonoBehaviour
     // Use this for initialization
     void Start ()
     {
-        myObj = this.gameObject;
+        interstitialsObject = this.gameObject;
     }
     
     public static void Show(string screenName)
@@ -40,7 +40,7 @@ public class InterstitialSwitcher : MonoBehaviour
         if (counter[screenName] % 3 != 0) return;
 
         int[] proportion = PlayerPrefsAdControl.GetInterstitialProportion();
-        IInterstitial script;
+        IInterstitial interstitial;
         // proportion holds cumulative limits: {40, 70} gives the first network 40%, the second 30%
         // and the last 30%.
         int rand = UnityEngine.Random.Range(0, 100);
@@ -49,19 +49,19 @@ public class InterstitialSwitcher : MonoBehaviour
         if (rand < proportion[0])
         {
             // AdMobを表示する
-            script = myObj.GetComponent<AdMobInterstitial>();
+            interstitial = interstitialsObject.GetComponent<AdMobInterstitial>();
         }
         else if (rand < proportion[1])
         {
             // iMobileを表示する
-            script = myObj.GetComponent<IMobileInterstitial>();
+            interstitial = interstitialsObject.GetComponent<IMobileInterstitial>();
         }
         else
         {
             // nendを表示する
-            script = myObj.GetComponent<NendInterstitial>();
+            interstitial = interstitialsObject.GetComponent<NendInterstitial>();
         }
 
-        script.Show();
+        interstitial.Show();
     }
 }

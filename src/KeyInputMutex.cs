@@ -13,44 +13,44 @@ public class KeyInputMutex
     /// Acts as a stack. Only the object registered most recently gets key events, and disposing it
     /// gives input back to the one before.
     /// </summary>
-    System.Collections.Generic.List<object> list = new System.Collections.Generic.List<object>();
+    System.Collections.Generic.List<object> owners = new System.Collections.Generic.List<object>();
 
     public KeyInputMutex()
     {
     }
 
-    public IObservable<Unit> ObserveKeyDown(object obj, KeyCode key, out System.IDisposable disposable)
+    public IObservable<Unit> ObserveKeyDown(object owner, KeyCode key, out System.IDisposable disposable)
     {
-        return ObserveKey(obj, () => Input.GetKeyDown(key), out disposable);
+        return ObserveKey(owner, () => Input.GetKeyDown(key), out disposable);
     }
 
-    public IObservable<Unit> ObserveKeyUp(object obj, KeyCode key, out System.IDisposable disposable)
+    public IObservable<Unit> ObserveKeyUp(object owner, KeyCode key, out System.IDisposable disposable)
     {
-        return ObserveKey(obj, () => Input.GetKeyUp(key), out disposable);
+        return ObserveKey(owner, () => Input.GetKeyUp(key), out disposable);
     }
 
     /// <summary>
     /// Registration happens at call time, not at subscribe time, so the caller owns the out
     /// disposable and must dispose it to release the key.
     /// </summary>
-    IObservable<Unit> ObserveKey(object obj, System.Func<bool> key, out System.IDisposable disposable)
+    IObservable<Unit> ObserveKey(object owner, System.Func<bool> key, out System.IDisposable disposable)
     {
-        list.Add(obj);
-        var disposer = new ObserveKeyDisposable(this, obj);
+        owners.Add(owner);
+        var disposer = new ObserveKeyDisposable(this, owner);
         disposable = disposer;
-        return new ObserveKeyObservable(this, obj, key, disposer);
+        return new ObserveKeyObservable(this, owner, key, disposer);
     }
 
     class ObserveKeyDisposable : ICancelable
     {
         KeyInputMutex mutex;
-        object obj;
+        object owner;
         bool disposed = false;
 
-        public ObserveKeyDisposable(KeyInputMutex mutex, object obj)
+        public ObserveKeyDisposable(KeyInputMutex mutex, object owner)
         {
             this.mutex = mutex;
-            this.obj = obj;
+            this.owner = owner;
         }
 
         public bool IsDisposed
@@ -68,21 +68,21 @@ public class KeyInputMutex
                 return;
             }
             disposed = true;
-            mutex.list.Remove(obj);
+            mutex.owners.Remove(owner);
         }
     }
 
     class ObserveKeyObservable : IObservable<Unit>
     {
         KeyInputMutex mutex;
-        object obj;
+        object owner;
         System.Func<bool> key;
         ICancelable cancel;
 
-        public ObserveKeyObservable(KeyInputMutex mutex, object obj, System.Func<bool> key, ICancelable cancel)
+        public ObserveKeyObservable(KeyInputMutex mutex, object owner, System.Func<bool> key, ICancelable cancel)
         {
             this.mutex = mutex;
-            this.obj = obj;
+            this.owner = owner;
             this.key = key;
             this.cancel = cancel;
         }
@@ -121,7 +121,7 @@ public class KeyInputMutex
                 {
                     observer.OnCompleted();
                 }
-                else if (parent.mutex.list[parent.mutex.list.Count - 1] == parent.obj && parent.key())
+                else if (parent.mutex.owners[parent.mutex.owners.Count - 1] == parent.owner && parent.key())
                 {
                     observer.OnNext(Unit.Default);
                 }

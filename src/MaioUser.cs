@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class MaioUser : MonoBehaviour
 {
-    private static readonly string maioUser = "YOUR_MAIO_MEDIA_ID";
+    private static readonly string mediaId = "YOUR_MAIO_MEDIA_ID";
 
     /// <summary>
     /// Static, so only the callbacks from the latest Show are kept.
@@ -16,7 +16,7 @@ public class MaioUser : MonoBehaviour
     {
         // The handlers are registered once here and call whatever callbacks the latest Show
         // stored.
-        Maio.Start(maioUser);
+        Maio.Start(mediaId);
 
         // 動画再生完了時に呼ばれるデリゲートを登録
         Maio.OnFinishedAd += (zoneId, playTime, skipped, rewardParam) => 

@@ -18,9 +18,9 @@ public class MessagePopup : MonoBehaviour
     /// </summary>
     public static MessagePopup Create(string message)
     {
-        var obj = Instantiate(Resources.Load<MessagePopup>("Popups/MessagePopup"));
-        obj.message.text = message;
-        return obj;
+        var popup = Instantiate(Resources.Load<MessagePopup>("Popups/MessagePopup"));
+        popup.message.text = message;
+        return popup;
     }
 
     void Awake()

@@ -44,11 +44,11 @@ public class NotificationRegistration : MonoBehaviour
 
         // Delays are in seconds. For example, 24*60*60 is 86400. 30 days is 2592000, which still
         // fits in an int.
-        Local(TITLE, NOTIFICATION_24_HOURS, 24 * 60 * 60);
-        Local(TITLE, NOTIFICATION_3_DAYS, 3 * 24 * 60 * 60);
-        Local(TITLE, NOTIFICATION_7_DAYS, 7 * 24 * 60 * 60);
-        Local(TITLE, NOTIFICATION_14_DAYS, 14 * 24 * 60 * 60);
-        Local(TITLE, NOTIFICATION_30_DAYS, 30 * 24 * 60 * 60);
+        ScheduleLocalNotification(TITLE, NOTIFICATION_24_HOURS, 24 * 60 * 60);
+        ScheduleLocalNotification(TITLE, NOTIFICATION_3_DAYS, 3 * 24 * 60 * 60);
+        ScheduleLocalNotification(TITLE, NOTIFICATION_7_DAYS, 7 * 24 * 60 * 60);
+        ScheduleLocalNotification(TITLE, NOTIFICATION_14_DAYS, 14 * 24 * 60 * 60);
+        ScheduleLocalNotification(TITLE, NOTIFICATION_30_DAYS, 30 * 24 * 60 * 60);
     }
 
     void OnUnpause()
@@ -56,7 +56,7 @@ public class NotificationRegistration : MonoBehaviour
         CancelAll();
     }
 
-    void Local(string title, string message, int seconds)
+    void ScheduleLocalNotification(string title, string message, int seconds)
     {
         if (Application.isEditor)
         {
@@ -94,7 +94,7 @@ public class NotificationRegistration : MonoBehaviour
         if (LifeData.Instance.LifeDifference() > 0)
         {
             var leftTime = LifeData.Instance.RecoveryAllLifeTimeLeft();
-            Local(TITLE, NOTIFICATION_FULL_LIFE, (int)leftTime.TotalSeconds);
+            ScheduleLocalNotification(TITLE, NOTIFICATION_FULL_LIFE, (int)leftTime.TotalSeconds);
         }
     }
 

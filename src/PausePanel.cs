@@ -28,15 +28,15 @@ public class PausePanel : MonoBehaviour {
         title.text = StageString.StageName(packId, stageId);
 
         IObservable<Unit> backButtonClick;
-        var _1 = AndroidBackButtonUtil.BeginObserve(this, out backButtonClick);
+        var backButtonObservation = AndroidBackButtonUtil.BeginObserve(this, out backButtonClick);
         // The close button or back button hides the panel once, and Take(1) ends the merged stream
         // after the first.
-        var _2 = Observable.Merge(closeButton.DelayOnClickAsObservable(),
+        var closeSubscription = Observable.Merge(closeButton.DelayOnClickAsObservable(),
             backButtonClick)
             .Take(1)
             .SubscribeWithState(this, (_, self) => self.Hide());
 
-        showDisposable = StableCompositeDisposable.Create(_1, _2);
+        showDisposable = StableCompositeDisposable.Create(backButtonObservation, closeSubscription);
     }
 
     public void Hide() {

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Prickle : MonoBehaviour
 {
-    private const float BOUND_SPEED = 10f;
+    private const float BOUNCE_SPEED = 10f;
 
     [SerializeField]
     private string targetTagName = "Sphere";
@@ -21,11 +21,11 @@ public class Prickle : MonoBehaviour
         var angleByDegree = Random.Range(30f, 150f);
         var angleByRadian = angleByDegree * Mathf.Deg2Rad;
 
-        var impulseX = Mathf.Cos(angleByRadian) * BOUND_SPEED;
-        var impulseY = Mathf.Sin(angleByRadian) * BOUND_SPEED;
+        var velocityX = Mathf.Cos(angleByRadian) * BOUNCE_SPEED;
+        var velocityY = Mathf.Sin(angleByRadian) * BOUNCE_SPEED;
 
         var rb = collisionGameObject.GetComponent<Rigidbody2D>();
         // Replaces the velocity outright, so the bounce speed is always 10 whatever the impact.
-        rb.velocity = new Vector2(impulseX, impulseY);
+        rb.velocity = new Vector2(velocityX, velocityY);
     }
 }

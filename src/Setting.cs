@@ -46,7 +46,7 @@ public class Setting : MonoBehaviour {
 					// Each store is saved right after it changes; the code is marked as redeemed
 					// only after coins and lives are granted.
 					LifeData.Instance.Save();
-					UserCoinData.Instance.MarkRewarededCode(COMMON_REWARD_CODE);
+					UserCoinData.Instance.MarkRewardedCode(COMMON_REWARD_CODE);
 					UserCoinData.Instance.Save();
 					MessagePopup.Create("しょうゆ30個\nライフ10個\n\nを取得しました！");
 					serialCodeDone.SetActive(true);

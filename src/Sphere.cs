@@ -171,14 +171,14 @@ public class Sphere : MonoBehaviour, IPlayable
     /// </summary>
     private bool IsInScreen()
     {
-        var cameraByWorldSpace = Camera.main;
-        var posByCameraSpace = cameraByWorldSpace.worldToCameraMatrix.MultiplyPoint(cachedTransform.position);
+        var mainCamera = Camera.main;
+        var posByCameraSpace = mainCamera.worldToCameraMatrix.MultiplyPoint(cachedTransform.position);
 
-        var cameraByScreenHeight = cameraByWorldSpace.orthographicSize;
-        var cameraByScreenWidth = (cameraByScreenHeight * Screen.width) / Screen.height;
+        var halfHeight = mainCamera.orthographicSize;
+        var halfWidth = (halfHeight * Screen.width) / Screen.height;
 
-        return (posByCameraSpace.x >= -cameraByScreenWidth && posByCameraSpace.x <= cameraByScreenWidth)
-            && (posByCameraSpace.y >= -cameraByScreenHeight && posByCameraSpace.y <= cameraByScreenHeight);
+        return (posByCameraSpace.x >= -halfWidth && posByCameraSpace.x <= halfWidth)
+            && (posByCameraSpace.y >= -halfHeight && posByCameraSpace.y <= halfHeight);
     }
 
     private void SpeedUp()

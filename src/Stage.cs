@@ -18,17 +18,17 @@ public class Stage : MonoBehaviour, IStage
 
 	void Awake()
 	{
-		var sReplace = Resources.Load<Shader>("Shaders/Sprites-Default");
-		var sTrans = Resources.Load<Shader>("Shaders/UnlitTransparentColored");
+		var spritesDefaultShader = Resources.Load<Shader>("Shaders/Sprites-Default");
+		var unlitTransparentColoredShader = Resources.Load<Shader>("Shaders/UnlitTransparentColored");
 		// Distinct avoids swapping the same shared material twice; changing sharedMaterial affects
 		// every renderer using it.
 		foreach (var m in gameObject.Descendants().OfComponent<Renderer>().Select(r => r.sharedMaterial).Distinct()) {
 			switch (m.shader.name) {
 				case "Sprites/Default":
-					m.shader = sReplace;
+					m.shader = spritesDefaultShader;
 					break;
 				case "Unlit/Transparent Colored":
-					m.shader = sTrans;
+					m.shader = unlitTransparentColoredShader;
 					break;
 			}
 		}

@@ -58,7 +58,7 @@ public class StageCardData : SingletonMonoBehaviourFast<StageCardData>
     private void Init()
     {
         // All of Stage in All of Pack.
-        var stage_metadatas = PackMetadataContainer.Load().packs.SelectMany(st => st.stages);
+        var stage_metadatas = PackMetadataContainer.Load().packs.SelectMany(pack => pack.stages);
 
         CardDatas = new Dictionary<string, CardData>();
 

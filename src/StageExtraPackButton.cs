@@ -16,9 +16,9 @@ public class StageExtraPackButton : MonoBehaviour {
 	public string ProductId { get; set; }
 
 	void Start() {
-		var data = PackDataCollection.Instance.GetPackData(packId);
+		var packData = PackDataCollection.Instance.GetPackData(packId);
 		// The display follows IsUnlocked, so it updates as soon as the pack is bought.
-		data.IsUnlocked.Subscribe(v => {
+		packData.IsUnlocked.Subscribe(v => {
 			if (v) {
 				unlockedDisplay.SetActive(true);
 				lockedDisplay.SetActive(false);

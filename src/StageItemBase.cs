@@ -8,7 +8,7 @@ public abstract class StageItemBase : MonoBehaviour, IStageItem, IPlayable
 {
     public GameObject[] handles;
 
-    private StageItemState __state;
+    private StageItemState itemState;
     private StageItemBlockDetector blockDetector;
 
     private Vector3 unplayedPosition;
@@ -31,12 +31,12 @@ public abstract class StageItemBase : MonoBehaviour, IStageItem, IPlayable
     /// <summary>
     /// オブジェクトの現在の操作状態を取得します。
     /// </summary>
-    public StageItemState State { get { return __state; } }
+    public StageItemState State { get { return itemState; } }
 
     /// <summary>
     /// オブジェクトが現在再生中かどうかを取得します。
     /// </summary>
-    public bool IsPlaying { get { return __state == StageItemState.Playing; } }
+    public bool IsPlaying { get { return itemState == StageItemState.Playing; } }
 
     /// <summary>
     /// オブジェクトにブロックの検出機能を提供する <see cref="StageItemBlockDetector"/> を取得します。
@@ -71,7 +71,7 @@ public abstract class StageItemBase : MonoBehaviour, IStageItem, IPlayable
 
     public virtual void OnTouchHold(Vector2 touchPosition)
     {
-        if (__state == StageItemState.Rotating)
+        if (itemState == StageItemState.Rotating)
         {
             var worldPos = (Vector2)Camera.main.ScreenToWorldPoint(touchPosition);
             var origin = (Vector2)transform.position;
@@ -82,7 +82,7 @@ public abstract class StageItemBase : MonoBehaviour, IStageItem, IPlayable
             // center since then.
             transform.localRotation = baseRotation * Quaternion.FromToRotation(start, end);
         }
-        else if (__state == StageItemState.Translating)
+        else if (itemState == StageItemState.Translating)
         {
             var worldPos = (Vector2)Camera.main.ScreenToWorldPoint(touchPosition);
 
@@ -148,10 +148,10 @@ public abstract class StageItemBase : MonoBehaviour, IStageItem, IPlayable
 
     protected void SetState(StageItemState value)
     {
-        __state = value;
+        itemState = value;
         // Blocking is tracked only while not playing, so collisions during play do not mark the
         // item as blocked.
-        blockDetector.CollisionEnabled = !(__state == StageItemState.Playing);
+        blockDetector.CollisionEnabled = !(itemState == StageItemState.Playing);
     }
 
     protected void SetHandleState(HandleState state)

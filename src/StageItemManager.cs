@@ -46,8 +46,8 @@ public class StageItemManager : MonoBehaviour {
         // Play is enabled only while every item is either inactive or not blocked; an inactive
         // item counts as true, so a fragile bar that broke and disabled itself does not hold the
         // button off.
-        var anyItemSelected = items.AllPropertiesTrue(go => Observable.AllTrue(Observable.StartWith(Observable.Merge(go.OnEnableAsObservable().SelectTrue(), go.OnDisableAsObservable().SelectFalse()), go.activeSelf), go.GetComponent<StageItemBase>().BlockDetector.IsBlocked).Not().ToReadOnlyReactiveProperty());
-		anyItemSelected.Subscribe(x => {
+        var canPlay = items.AllPropertiesTrue(go => Observable.AllTrue(Observable.StartWith(Observable.Merge(go.OnEnableAsObservable().SelectTrue(), go.OnDisableAsObservable().SelectFalse()), go.activeSelf), go.GetComponent<StageItemBase>().BlockDetector.IsBlocked).Not().ToReadOnlyReactiveProperty());
+		canPlay.Subscribe(x => {
 			if (x) {
 				GUIController.Instance.EnablePlayButtonInteraction();
 			} else {

@@ -42,8 +42,8 @@ public class StretchBar : StageItemBase {
 	public override void OnTouchHold (Vector2 touchPosition)
 	{
 		if(State == StageItemState.Stretching){
-			Vector2 localTouchPosition = Camera.main.ScreenToWorldPoint(touchPosition);
-			currentEnd.transform.position = localTouchPosition;
+			Vector2 worldTouchPosition = Camera.main.ScreenToWorldPoint(touchPosition);
+			currentEnd.transform.position = worldTouchPosition;
 
 			float distance = Vector2.Distance(currentEnd.transform.position, oppositeEnd.transform.position);
 			Vector3 scale = body.transform.localScale;

@@ -52,16 +52,16 @@ public class SupportItemPanel : MonoBehaviour {
 		IObservable<Unit> onBackButton;
 		// The back-button observer and the close subscription live only while the panel is shown;
 		// Hide releases both.
-		var one = AndroidBackButtonUtil.BeginObserve(this, out onBackButton);
+		var backButtonObservation = AndroidBackButtonUtil.BeginObserve(this, out onBackButton);
 
-		var two = Observable.Merge(
+		var closeSubscription = Observable.Merge(
 			closeButton.DelayOnClickAsObservable(),
 			onBackButton
 		).Take(1).SubscribeWithState(this, (_, self) => {
 			self.Hide();
 		});
 
-		showDisposable = StableCompositeDisposable.Create(one, two);
+		showDisposable = StableCompositeDisposable.Create(backButtonObservation, closeSubscription);
 	}
 
 	void OnDestroy() {

@@ -29,11 +29,11 @@ public class SwitchableAppearanceBlock : MonoBehaviour, ISwitchable {
 	
 	public void Switch(){
 		// Switchされた状態
-		BecomeOqaque();
+		BecomeOpaque();
 		IsSwitched = true;
 	}
 
-	void BecomeOqaque(){
+	void BecomeOpaque(){
 		foreach(SpriteRenderer spriteRenderer in GetComponentsInChildren<SpriteRenderer>()){
 			spriteRenderer.color = new Color32(255,255,255,255);
 		}

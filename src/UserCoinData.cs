@@ -105,10 +105,10 @@ public class UserCoinData : SingletonMonoBehaviourFast<UserCoinData>
         NumberOfCard = new IntReactiveProperty(numberOfCard);
 
         // A saved list keeps its stored length, which need not equal ALL_COLLECTION_ITEM_COUNT.
-        var isVisible = ES2.Exists(SAVE_PATH_BADGES_UNLOCKS) ? ES2.LoadList<bool>(SAVE_PATH_BADGES_UNLOCKS) //
+        var unlockFlags = ES2.Exists(SAVE_PATH_BADGES_UNLOCKS) ? ES2.LoadList<bool>(SAVE_PATH_BADGES_UNLOCKS) //
                                                              : Enumerable.Repeat(false, ALL_COLLECTION_ITEM_COUNT).ToList();
         // Observers see each badge set through UnlockCollectionItem as a replace of one entry.
-        collectionItemUnlockFlags = new ReactiveCollection<bool>(isVisible);
+        collectionItemUnlockFlags = new ReactiveCollection<bool>(unlockFlags);
 
         if (ES2.Exists(SAVE_PATH_COLLECTION_READ_FLAGS))
         {
@@ -199,7 +199,7 @@ public class UserCoinData : SingletonMonoBehaviourFast<UserCoinData>
     /// <summary>
     /// Submit a code
     /// </summary>
-    public void MarkRewarededCode(string code)
+    public void MarkRewardedCode(string code)
     {
         // Duplicates are not filtered, so RewardedCodeExists is the check that keeps one entry per
         // code.

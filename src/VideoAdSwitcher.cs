@@ -10,7 +10,7 @@ public class VideoAdSwitcher
     /// proportion is cumulative: {50, 100} splits evenly between the two preferences; rand at or
     /// above proportion[1], or neither network ready, shows nothing and no callback fires.
     /// </summary>
-    public static void Show(System.Action OnVideoCompleted, System.Action OnVideClosed = null)
+    public static void Show(System.Action OnVideoCompleted, System.Action OnVideoClosed = null)
     {
         int[] proportion = PlayerPrefsAdControl.GetVideoProportion();
         int rand = UnityEngine.Random.Range(0, 100);
@@ -21,12 +21,12 @@ public class VideoAdSwitcher
             if (MaioUser.CanShow())
             {
                 // MaioUserを表示
-                MaioUser.Show(OnVideoCompleted, OnVideClosed);
+                MaioUser.Show(OnVideoCompleted, OnVideoClosed);
             }
             else if (AppLovinUser.IsReady())
             {
                 // AppLovinUserを表示
-                AppLovinUser.Show(OnVideoCompleted, OnVideClosed);
+                AppLovinUser.Show(OnVideoCompleted, OnVideoClosed);
             }
         }
         else if (rand < proportion[1])
@@ -34,12 +34,12 @@ public class VideoAdSwitcher
             if (AppLovinUser.IsReady())
             {
                 // AppLovinUserを表示
-                AppLovinUser.Show(OnVideoCompleted, OnVideClosed);
+                AppLovinUser.Show(OnVideoCompleted, OnVideoClosed);
             }
             else if (MaioUser.CanShow())
             {
                 // MaioUserを表示
-                MaioUser.Show(OnVideoCompleted, OnVideClosed);
+                MaioUser.Show(OnVideoCompleted, OnVideoClosed);
             }
         }
     }

@@ -166,7 +166,7 @@ public class SaveTests : EngineTest
         coins.GainCoins(5);
         coins.GainOneCard();
         coins.UnlockCollectionItem(3);
-        coins.MarkRewarededCode("A1");
+        coins.MarkRewardedCode("A1");
         coins.InvitationCode = "C1";
         coins.InvitationsCount.Value = 2;
         lives.ConsumeOneLife();

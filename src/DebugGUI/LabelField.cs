@@ -8,26 +8,26 @@ namespace DebugGUI {
 	/// </summary>
 	public class LabelField : Control {
 		private string _label;
-		private Func<string> _label2;
+		private Func<string> _value;
 
 		/// <summary>
 		/// The fixed-text form wraps the string in a lambda so both forms share one draw path.
 		/// </summary>
-		public LabelField (string label, string label2) : this (label, () => label2)
+		public LabelField (string label, string value) : this (label, () => value)
 		{
 		}
 
-		public LabelField (string label, Func<string> label2)
+		public LabelField (string label, Func<string> value)
 		{
 			_label = label;
-			_label2 = label2;
+			_value = value;
 		}
 
 		public override void Draw ()
 		{
 			GUILayout.BeginHorizontal ();
 			GUILayout.Label (_label);
-			GUILayout.Label (_label2 ());
+			GUILayout.Label (_value ());
 			GUILayout.EndHorizontal ();
 		}
 	}
