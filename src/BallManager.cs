@@ -10,9 +10,7 @@ public class BallManager : SingletonMonoBehaviourFast<BallManager>
     public int RecoveryCost {
         get {
             var value = RecoveryCounter * 10;
-            var _value = value > 3 * 10 ? 3 * 10 : value;
-            value = _value;
-            return value;
+            return value > 3 * 10 ? 3 * 10 : value;
         }
     }
 

@@ -93,11 +93,9 @@ public class ClearScreen : MonoBehaviour
             rateUsTimer.ResetTimer();
             NativeMessage.ShowRateUsPopUp(result =>
             {
-                var positive = AndroidDialogResult.POSITIVE;
-                var neutral = AndroidDialogResult.NEUTRAL;
                 // Both positive and neutral answers stop the prompt for good; any other answer
                 // lets it return after the timer.
-                if (result == positive || result == neutral)
+                if (result == AndroidDialogResult.POSITIVE || result == AndroidDialogResult.NEUTRAL)
                 {
                     UserCoinData.Instance.IsRateUsCompleted = true;
                 }

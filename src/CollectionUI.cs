@@ -34,7 +34,7 @@ public class CollectionUI : MonoBehaviour
     {
         // Rounds up, so a partial last page still counts; for example 25 items in 12 slots gives 3
         // pages.
-        maxPageNumber = Mathf.CeilToInt((float) metadata.items.Length / (float) slots.Length);
+        maxPageNumber = Mathf.CeilToInt((float) metadata.items.Length / slots.Length);
 
         currentPage.Subscribe(x =>
         {
@@ -55,9 +55,7 @@ public class CollectionUI : MonoBehaviour
         // StartWith sets the unlocked count once, then any replaced flag recounts it.
         flags.ObserveReplace().AsUnitObservable().StartWith(Unit.Default).Subscribe(_ =>
         {
-            var flags2 = UserCoinData.Instance.CollectionItemUnlockFlags;
-
-            numberOfStickers.text = string.Format("{0}/{1}", flags2.Where(v => v).Count(), metadata.items.Length);
+            numberOfStickers.text = string.Format("{0}/{1}", flags.Where(v => v).Count(), metadata.items.Length);
         }).AddTo(gameObject);
 
         currentPage.Subscribe(v =>

@@ -40,11 +40,8 @@ public class LaunchedSphere : MonoBehaviour, IPlayable
 
         var rigidbody = gameObject.GetComponent<Rigidbody2D>();
         rigidbody.gravityScale = 0;
-
-        var rigidBody = GetComponent<Rigidbody2D>();
-        rigidBody.gravityScale = 0;
-        rigidBody.velocity = Vector3.zero;
-        rigidBody.angularVelocity = 0;
+        rigidbody.velocity = Vector3.zero;
+        rigidbody.angularVelocity = 0;
 
         gameObject.transform.position = originalPosition;
         gameObject.transform.localEulerAngles = originalLocalEulerAngles;

@@ -164,7 +164,7 @@ public class LifeData : SingletonMonoBehaviourFast<LifeData>
 
         TimeSpan timeSinceCountStart = DateTime.Now - startCountDateTime.Value;
         // Whole intervals only; for example, 40 minutes since the start gives 2.
-        int recoveryLifeNumber = (int)Math.Floor((double)timeSinceCountStart.TotalSeconds / (RECOVERY_MINUTES*60));
+        int recoveryLifeNumber = (int)Math.Floor(timeSinceCountStart.TotalSeconds / (RECOVERY_MINUTES*60));
         for (int i = 0; i < recoveryLifeNumber; i++) {
             // Adds stop at MaxLife even when more intervals have passed.
             if (NumberOfLife.Value < MaxLife.Value)

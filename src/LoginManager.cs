@@ -144,9 +144,7 @@ public class LoginManager : SingletonMonoBehaviourFast<LoginManager>
 
     static string GetMetadataVersion()
     {
-        var metaVersion = AndroidVersion.GetVersionCode().ToString();
-
-        return metaVersion;
+        return AndroidVersion.GetVersionCode().ToString();
     }
 
     [Serializable]

@@ -23,14 +23,12 @@ public static class MiniJsonHelper
     {
         // GetValueOrDefault is an extension method that is not part of the BCL Dictionary API.
         // dict must not be null.
-        var value = dict.GetValueOrDefault(key);
-        return value as Dictionary<string, object>;
+        return dict.GetValueOrDefault(key) as Dictionary<string, object>;
     }
 
     public static List<object> GetList(Dictionary<string, object> dict, string key)
     {
-        var value = dict.GetValueOrDefault(key);
-        return value as List<object>;
+        return dict.GetValueOrDefault(key) as List<object>;
     }
 
     public static List<T> GetObjectList<T>(Dictionary<string, object> dict, string key, Func<Dictionary<string, object>, T> selector)

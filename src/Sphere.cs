@@ -190,8 +190,7 @@ public class Sphere : MonoBehaviour, IPlayable
 
             // The extra 2-unit force follows the current gravity direction; it is set only when
             // boosting, not on later gravity flips.
-            var force = isGravityUpsideDown ? new Vector2(0.0f, 2.0f) : new Vector2(0, -2.0f);
-            cForce.force = force;
+            cForce.force = isGravityUpsideDown ? new Vector2(0.0f, 2.0f) : new Vector2(0, -2.0f);
         }
     }
 

@@ -63,7 +63,7 @@ public abstract class StageItemBase : MonoBehaviour, IStageItem, IPlayable
 
             // The offset keeps the grab point under the finger instead of snapping the item's
             // center to it.
-            translationOffset = (Vector3)((Vector2)transform.position - worldPos);
+            translationOffset = (Vector2)transform.position - worldPos;
         }
 
         SetHandleState(HandleState.Disabled);

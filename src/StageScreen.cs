@@ -51,7 +51,7 @@ public class StageScreen : MonoBehaviour {
 		// The stage is attached without keeping world position, and the GUI is set up only after
 		// the asset has loaded.
 		AssetBundleLoader.LoadStageAsync(this.PackId, this.AssetName).SubscribeWithState(this, (stageAsset, self) => {
-			var sceneObject = GameObject.Instantiate(stageAsset) as GameObject;
+			var sceneObject = GameObject.Instantiate(stageAsset);
 			sceneObject.transform.SetParent(self.transform, false);
 			sceneObject.GetComponent<IStage>().StageId = self.StageId;
 

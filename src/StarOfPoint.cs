@@ -13,8 +13,7 @@ public class StarOfPoint : MonoBehaviour
 
     void Start()
     {
-        ObservableExtensions.Subscribe(
-            GUIController.Instance.ObserveStopClick(),
+        GUIController.Instance.ObserveStopClick().Subscribe(
             _ =>
             {
                 DidSendTriggerEvent = false;
