@@ -129,7 +129,7 @@ public class LoginManager : SingletonMonoBehaviourFast<LoginManager>
         // アップデートのお知らせ
         NativeMessage.ShowInvalidVersion(() =>
         {
-            AndroidNativeUtility.RedirectToGooglePlayRatingPage("https://play.google.com/store/apps/details?id=com.torlenor.miveno.korokorogudetama.app");
+            AndroidNativeUtility.RedirectToGooglePlayRatingPage(NativeMessage.GOOGLE_RATING_PAGE);
         });
     }
 

@@ -38,7 +38,7 @@ public class NativeMessage
     {
         var dialog = AndroidRateUsPopUp.Create("楽しんでくれてるかな？",
                                                "よければ、レビューをお願いします♪",
-                                               "https://play.google.com/store/apps/details?id=com.torlenor.miveno.korokorogudetama.app",
+                                               GOOGLE_RATING_PAGE,
                                                "楽しい！",
                                                "後で書くよ！",
                                                "普通です"
