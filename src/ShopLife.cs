@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UniRx;
-using VoltRx;
+using UniRx.Triggers;
 
 /// <summary>
 /// Life shop popup; the optional onClose callback runs after the popup is scheduled for

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using VoltRx;
+using UniRx.Triggers;
 using UniRx;
 
 /// <summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UniRx;
-using VoltRx;
+using UniRx.Triggers;
 
 public class StageButton : MonoBehaviour {
 	public Button button;
