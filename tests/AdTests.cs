@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Ads, notifications, analytics and kill on exception (issue 9), through the game's own calls.</summary>
+/// <summary>Ads, notifications, analytics and kill on exception, through the game's own calls.</summary>
 public class AdTests : GameTest
 {
     const string Interstitial = "show interstitial|show full screen";

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Collection and gacha (issue 7), from world select.</summary>
+/// <summary>Collection and gacha, from world select.</summary>
 public class CollectionTests : GameTest
 {
     static UserCoinData User => UserCoinData.Instance;

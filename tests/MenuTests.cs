@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>The menus (issue 4): world and extra world, stage list, start dialog, lives, bonuses, settings, sound, back.</summary>
+/// <summary>The menus: world and extra world, stage list, start dialog, lives, bonuses, settings, sound, back.</summary>
 public class MenuTests : GameTest
 {
     static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;

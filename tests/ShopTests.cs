@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Shops and purchases (issue 8): billing start, coin shop, extra pack, life shop, life shortage, restore.</summary>
+/// <summary>Shops and purchases: billing start, coin shop, extra pack, life shop, life shortage, restore.</summary>
 public class ShopTests : GameTest
 {
     static AndroidInAppPurchaseManager Billing => AndroidInAppPurchaseManager.Client;

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Playing a stage (issue 6): failure, retry and exit, pause, support items, gimmicks, screenshot, help, the stage test scene.
+// Playing a stage: failure, retry and exit, pause, support items, gimmicks, screenshot, help, the stage test scene.
 public class StagePlayTests : StageTest
 {
     static Rigidbody2D Ball => Find("Sphere").GetComponent<Rigidbody2D>();

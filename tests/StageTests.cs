@@ -30,7 +30,7 @@ public abstract class StageTest : GameTest
     }
 }
 
-// Playing a stage (issue 5): enter, items, play and stop, goal and clear, the clear screen.
+// Playing a stage: enter, items, play and stop, goal and clear, the clear screen.
 public class StageTests : StageTest
 {
     static bool Shows(string text) => EngineHost.Describe().Contains(text);

@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The start (issue 3) through the host's boot code: title, login, download, world select.</summary>
+/// <summary>The start through the host's boot code: title, login, download, world select.</summary>
 public class StartTests : GameTest
 {
     [Fact]
